@@ -1,6 +1,10 @@
 using UnityEngine;
 
 public class GLink {
+	public class NaverShareImageSelectType {
+		public const int IMAGE_SELECT_CAPTURE = 1;
+	}
+
 	private static IGLink glink = null;
 
 	public static IGLink sharedInstance() {

@@ -9,98 +9,6 @@ using UnityEngine.UI;
 using GooglePlayGames.BasicApi;
 using GalberioLibs;
 
-[Serializable]
-public class ThemeInfo
-{
-    [Header("-0. Desc")]
-    public string Name = "Name";
-    public Color32 DescColor = new Color32(255, 255, 255, 255);
-
-    [Header("-1. Base Views")]
-    public Color32 BaseTopPanel = new Color32(51, 51, 51, 255);
-    public Color32 BaseTopText = new Color32(0, 174, 239, 255);
-    public Color32 BaseRightPanel = new Color32(51, 51, 51, 255);
-    public Color32 BaseRightBG = new Color32(17, 17, 17, 255);
-    public Color32 BaseBackground = new Color32(51, 51, 51, 255);
-
-    [Header("-2. Background")]
-    public Color32 BGColor = new Color32(17, 17, 17, 255);
-    public Sprite BGSprite;
-
-    [Header("-3. Ball Setting")]
-    public Color32 BallColor = new Color32(255, 255, 255, 255);
-    public Sprite BallSprite;
-    public Sprite BallTrail;
-
-    [Header("-4. Wall Setting")]
-    public Color32 WallColor = new Color32(51, 51, 51, 255);
-    public Sprite WallSprite;
-    public int Colcount;
-    public int Rowcount;
-
-    [Header("-5. Paddle Setting")]
-    public Color32 PaddleColor = new Color32(17, 17, 17, 255);
-    public Color32 PaperColor = new Color32(17, 17, 17, 255);
-    public Sprite PaddleSprite;
-    public Sprite LineSprite;
-
-    [Header("-6. Brick Setting")]
-    public Color32 GuidelineColor = new Color32(0, 174, 239, 255);
-    public Color32 BrickColor = new Color32(51, 51, 51, 255);
-    public Sprite BrickSprite;
-    public Sprite BrickShadow;
-    public Color32 BrickNColor = new Color32(0, 174, 239, 255);
-    public Color32 BrickNTColor = new Color32(255, 255, 255, 255);
-    public Sprite BrickNSprite;
-    public Sprite BrickNShadow;
-    public Color32 GoldBrickNColor = new Color32(0, 174, 239, 255);
-    public Color32 GoldBrickNTColor = new Color32(17, 17, 17, 255);
-    public Sprite GoldBrickNSprite;
-    public Sprite GoldBrickNShadow;
-    public Sprite GoldBrickNThunder;
-    public Color32 CrushBrickNColor = new Color32(0, 174, 239, 255);
-    public Color32 CrushBrickNTColor = new Color32(255, 255, 255, 255);
-    public Sprite CrushBrickNHSprite;
-    public Sprite CrushBrickNVSprite;
-    public Sprite BrickAroundSprite;
-    public Sprite BrickPoofSprite;
-    public Sprite BrickBPoofSprite;
-    public bool IsBombEffect = false;
-    public int BrickTextStart = 0;
-    public int BrickTextColor = 0;
-
-    [Header("-7. Particle Setting")]
-    public Color32 HitEffect = new Color32(250, 197, 1, 255);
-    public Color32 GoldEffect = new Color32(210, 115, 4, 255);
-    public Color32 CrushEffect = new Color32(147, 52, 36, 255);
-    public Color32 FloorEffect = new Color32(125, 121, 228, 255);
-    public Sprite PSprite;
-
-    [Header("-8. Items Setting")]
-    public Sprite IExpanPadel;
-    public Sprite IShrinkPadel;
-    public Sprite ISpeedDown;
-    public Sprite ISpeedUp;
-    public Sprite IPowerShot;
-    public Sprite ICrush;
-    public Sprite IBlackHole;
-    public Sprite IExp2OR3;
-    public Sprite IShr1OR2OR3;
-    public Sprite ISpeedUp2;
-    public Sprite ISpeedDown2;
-
-}
-
-[Serializable]
-public class ScoreInfo
-{
-    public string Name;
-    public string Score;
-    public int Likes;
-    public bool IsFriend;
-    public Texture Profile;
-}
-
 public class GameManager : MonoBehaviour
 {
     public static GameManager Instance;
@@ -544,11 +452,11 @@ public class GameManager : MonoBehaviour
         {
             int index = myShuffle;
 
-            // Rebuilds the shuffle table when every entry has been handed out or a reshuffle is
-            // forced. The table has Themes.Count - 1 entries, so the last theme is never picked.
-            // With 5 themes, indices 0..3 are shuffled, and a rebuild happens once myShuffle
+            // Rebuilds the shuffle table when none exists yet, every entry has been handed out or a
+            // reshuffle is forced. The table has Themes.Count - 1 entries, so the last theme is never
+            // picked. With 5 themes, indices 0..3 are shuffled, and a rebuild happens once myShuffle
             // passes 3.
-            if (myShuffle > Themes.Count - 2 || isShuffle)
+            if (myShuffleTable == null || myShuffle > Themes.Count - 2 || isShuffle)
             {
                 myShuffle = 0;
                 myShuffleTable = new int[Themes.Count - 1];
@@ -565,20 +473,11 @@ public class GameManager : MonoBehaviour
                     myShuffleTable[i] = myShuffleTable[rand];
                     myShuffleTable[rand] = num;
                 }
+            }
 
-                // After a rebuild, myShuffle stays at 0 and is not advanced. The same first entry
-                // is returned again by the next call, so each fresh table hands out its first
-                // theme twice.
-                index = myShuffleTable[myShuffle];
-            }
-            else
-            {
-                // myShuffleTable is only created on the rebuild branch. This read depends on an
-                // earlier call having built it, which the first call does because myShuffle starts
-                // at 0 and 0 > Count - 2 holds only when Count is 1, a case already excluded.
-                index = myShuffleTable[myShuffle];
-                myShuffle++;
-            }
+            // Each call hands out the next entry, so every theme comes once per table.
+            index = myShuffleTable[myShuffle];
+            myShuffle++;
 
             return Themes[index];
         }

@@ -251,7 +251,7 @@ public class StageManager : MonoBehaviour
 	{
 		if (GameManager.Instance != null)
 		{
-			theme = GameManager.Instance.GetTheme();
+			theme = GameManager.Instance.IsShuffleTheme() ? GameManager.Instance.GetShuffleTheme() : GameManager.Instance.GetTheme();
 		}
 		if (theme != null)
 		{

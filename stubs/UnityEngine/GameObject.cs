@@ -1,0 +1,250 @@
+// Stand-in for UnityEngine.GameObject: activation, tag and layer, components, Find.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform transform_;
+        internal bool activeSelf_ = true;
+        internal bool dontDestroyOnLoad;
+        private string tag_ = "Untagged";
+        private int layer_;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, Type.EmptyTypes)
+        {
+        }
+
+        // typeof(RectTransform) among the types gives a RectTransform instead of a Transform.
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            Runtime.gameObjects.Add(this);
+            components = components ?? Type.EmptyTypes;
+            transform_ = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
+            Runtime.Attach(this, transform_);
+            foreach (Type t in components)
+            {
+                if (!typeof(Transform).IsAssignableFrom(t))
+                {
+                    AddComponent(t);
+                }
+            }
+        }
+
+        public Transform transform => transform_;
+        public GameObject gameObject => this;
+        public bool activeSelf => activeSelf_;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (GameObject g = this; g is object; g = g.transform_.parent_?.go_)
+                {
+                    if (!g.activeSelf_ || g.destroyed)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        public string tag
+        {
+            get { return tag_; }
+            set { tag_ = string.IsNullOrEmpty(value) ? "Untagged" : value; }
+        }
+
+        public int layer
+        {
+            get { return layer_; }
+            set
+            {
+                if (value < 0 || value > 31)
+                {
+                    Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+                    return;
+                }
+                layer_ = value;
+            }
+        }
+
+        public bool CompareTag(string tag) => tag_ == tag;
+
+        public void SetActive(bool value)
+        {
+            if (destroyed || activeSelf_ == value)
+            {
+                return;
+            }
+            activeSelf_ = value;
+            Runtime.SyncTree(this);
+        }
+
+        // ---- Components ----
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            if (destroyed)
+            {
+                return null;
+            }
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent asking for invalid type " + componentType);
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (componentType == typeof(RectTransform) && !(transform_ is RectTransform))
+                {
+                    transform_.ReplaceWith(new RectTransform());
+                }
+                return transform_;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (t != null && GetComponent(t) == null)
+                    {
+                        AddComponent(t);
+                    }
+                }
+            }
+            Component c = (Component)Activator.CreateInstance(componentType, true);
+            Runtime.Attach(this, c);
+            return c;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && c is T t)
+                {
+                    return t;
+                }
+            }
+            return default(T);
+        }
+
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+
+        // Depth first, this object first.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var result = new List<T>();
+            CollectInChildren(this, includeInactive, result);
+            return result.ToArray();
+        }
+
+        private static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> result)
+        {
+            if (go.destroyed || (!includeInactive && !go.activeInHierarchy))
+            {
+                return;
+            }
+            result.AddRange(go.GetComponents<T>());
+            foreach (Transform child in go.transform_.children.ToArray())
+            {
+                CollectInChildren(child.go_, includeInactive, result);
+            }
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive = false)
+        {
+            for (Transform t = transform_; t is object; t = t.parent_)
+            {
+                if (includeInactive || t.go_.activeInHierarchy)
+                {
+                    T found = t.go_.GetComponent<T>();
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return default(T);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var result = new List<T>();
+            for (Transform t = transform_; t is object; t = t.parent_)
+            {
+                if (includeInactive || t.go_.activeInHierarchy)
+                {
+                    result.AddRange(t.go_.GetComponents<T>());
+                }
+            }
+            return result.ToArray();
+        }
+
+        // ---- Find ----
+
+        // Active objects only. "a/b" looks for b whose parent is named a.
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            string[] path = name.Trim('/').Split('/');
+            bool fromRoot = name.StartsWith("/", StringComparison.Ordinal);
+            foreach (GameObject g in Runtime.gameObjects.ToArray())
+            {
+                if (!g.destroyed && g.activeInHierarchy && MatchesPath(g.transform_, path, fromRoot))
+                {
+                    return g;
+                }
+            }
+            return null;
+        }
+
+        private static bool MatchesPath(Transform t, string[] path, bool fromRoot)
+        {
+            for (int i = path.Length - 1; i >= 0; i--)
+            {
+                if (t is null || t.go_.name != path[i])
+                {
+                    return false;
+                }
+                t = t.parent_;
+            }
+            return !fromRoot || t is null;
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Runtime.gameObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag_ == tag).ToArray();
+    }
+}
