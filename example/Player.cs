@@ -81,9 +81,13 @@ public static class Player
         {
             if (button.name == name)
             {
+                if (!button.interactable)
+                {
+                    return name + " is not interactable";
+                }
                 button.OnPointerClick(pointer);
                 EngineHost.Run(0.5f);
-                return button.interactable ? string.Empty : name + " is not interactable";
+                return string.Empty;
             }
         }
 

@@ -100,10 +100,17 @@ public static class Scenes
 
         var themePopup = Popup<PopupBase>("ThemePopup", canvas);
         string[] themeNames = { "Theme1", "Theme2", "ThemeShuffle" };
+        var themeToggles = new List<Toggle>();
         for (int i = 0; i < themeNames.Length; i++)
         {
             var toggle = Add<Toggle>(themeNames[i], themePopup.transform);
             toggle.gameObject.AddComponent<ThemeToggle>().themeIndex = i < themeNames.Length - 1 ? i : -1;
+            themeToggles.Add(toggle);
+        }
+        // What a toggle group does in the scene: one theme on at a time.
+        foreach (var toggle in themeToggles)
+        {
+            toggle.onValueChanged.AddListener(isOn => themeToggles.ForEach(other => other.isOn &= !isOn || other == toggle));
         }
         Button("CloseTheme", themePopup.transform, themePopup.Hide);
 

@@ -11,7 +11,7 @@ public static class ScreenText
     public static string Render()
     {
         var sb = new StringBuilder();
-        sb.AppendLine("== " + SceneManager.GetActiveScene().name + " ==");
+        sb.AppendLine("== " + SceneManager.GetActiveScene().name + " ==" + (GameManager.Instance != null ? "  gold " + GameManager.Instance.GetGold() + ", time x" + Time.timeScale : string.Empty));
 
         var texts = Object.FindObjectsOfType<Text>()
             .Where(text => text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<BrickCounter>() == null)
