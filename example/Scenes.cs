@@ -76,11 +76,8 @@ public static class Scenes
         title.sceneOpenCover = Cover("OpenCover", canvas, false);
         title.sceneCloseCover = Cover("CloseCover", canvas, false);
 
-        var store = Popup<PopupBase>("StorePopup", canvas);
-        Button("CloseStore", store.transform, store.Hide);
-        var inApp = Popup<InAppSelectPopup>("InAppSelectPopup", canvas);
-        inApp.baseIAP = store;
-        Button("BaseIAP", inApp.transform, inApp.ShowBaseIAP);
+        var inApp = InApp(canvas);
+        var store = inApp.baseIAP;
 
         var level = Popup<LevelSelectPopup>("LevelSelectPopup", canvas);
         level.manager = title;
@@ -257,11 +254,8 @@ public static class Scenes
         balls.stageManager = stage;
         balls.dummy = shooter.dummy;
 
-        var store = Popup<PopupBase>("StorePopup", canvas);
-        Button("CloseStore", store.transform, store.Hide);
-        var inApp = Popup<InAppSelectPopup>("InAppSelectPopup", canvas);
-        inApp.baseIAP = store;
-        Button("BaseIAP", inApp.transform, inApp.ShowBaseIAP);
+        var inApp = InApp(canvas);
+        var store = inApp.baseIAP;
 
         var share = Popup<SharePopup>("SharePopup", canvas);
         Button("ShareNaver", share.transform, share.ShareNaver);
@@ -327,6 +321,17 @@ public static class Scenes
         var popups = Add<PopupManager>("PopupManager");
         popups.popups = new List<PopupBase>() { store, inApp, rate, share, result, pause };
         popups.lastPopup = pause;
+    }
+
+    // The in-app selection, with a plain popup standing for the store.
+    static InAppSelectPopup InApp(Transform canvas)
+    {
+        var store = Popup<PopupBase>("StorePopup", canvas);
+        Button("CloseStore", store.transform, store.Hide);
+        var inApp = Popup<InAppSelectPopup>("InAppSelectPopup", canvas);
+        inApp.baseIAP = store;
+        Button("BaseIAP", inApp.transform, inApp.ShowBaseIAP);
+        return inApp;
     }
 
     static void Wall(string name, Vector2 position, Vector2 size, string tag)

@@ -608,11 +608,11 @@ public class GameManager : MonoBehaviour
                 return "Món quà của bạn đã sẵn sàng!";
             else if (current.ToString() == "ms" || current.ToString().Contains("ms-"))
                 return "Hadiah anda telah sedia!";
-            else if (current.ToString() == "cz" || current.ToString().Contains("cz-"))
+            else if (current.ToString() == "cs" || current.ToString().Contains("cs-"))
                 return "Můžeš si vyzvednout dárek!";
-            else if (current.ToString() == "dk" || current.ToString().Contains("dk-"))
+            else if (current.ToString() == "da" || current.ToString().Contains("da-"))
                 return "Din gave er klar!";
-            else if (current.ToString() == "gr" || current.ToString().Contains("gr-"))
+            else if (current.ToString() == "el" || current.ToString().Contains("el-"))
                 return "Το δώρο σου είναι έτοιμο!";
             else if (current.ToString() == "hu" || current.ToString().Contains("hu-"))
                 return "Az ajándékod készen áll!";

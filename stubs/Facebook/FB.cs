@@ -64,7 +64,7 @@ namespace Facebook.Unity
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
         {
-            const string url = "https://fb.me/addball";
+            const string url = "https://fb.me/local-app-link";
             Result result = FacebookState.Answer(new Dictionary<string, object> { { "url", url } });
             result.Url = url;
             callback?.Invoke(result);

@@ -10,15 +10,8 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
     }
 
     public enum SystemLanguage
@@ -26,8 +19,7 @@ namespace UnityEngine
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
         Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
         Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish,
-        Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
-        Hugarian = Hungarian
+        Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
 
     public static class Application
@@ -78,49 +70,17 @@ namespace UnityEngine
                     }
                     return n.Contains("Hans") || n.EndsWith("CN") || n.EndsWith("SG") ? SystemLanguage.ChineseSimplified : SystemLanguage.Chinese;
                 }
-                switch (code)
+                if (code == "nb" || code == "nn" || code == "no")
                 {
-                    case "af": return SystemLanguage.Afrikaans;
-                    case "ar": return SystemLanguage.Arabic;
-                    case "eu": return SystemLanguage.Basque;
-                    case "be": return SystemLanguage.Belarusian;
-                    case "bg": return SystemLanguage.Bulgarian;
-                    case "ca": return SystemLanguage.Catalan;
-                    case "cs": return SystemLanguage.Czech;
-                    case "da": return SystemLanguage.Danish;
-                    case "nl": return SystemLanguage.Dutch;
-                    case "en": return SystemLanguage.English;
-                    case "et": return SystemLanguage.Estonian;
-                    case "fo": return SystemLanguage.Faroese;
-                    case "fi": return SystemLanguage.Finnish;
-                    case "fr": return SystemLanguage.French;
-                    case "de": return SystemLanguage.German;
-                    case "el": return SystemLanguage.Greek;
-                    case "he": return SystemLanguage.Hebrew;
-                    case "hu": return SystemLanguage.Hungarian;
-                    case "is": return SystemLanguage.Icelandic;
-                    case "id": return SystemLanguage.Indonesian;
-                    case "it": return SystemLanguage.Italian;
-                    case "ja": return SystemLanguage.Japanese;
-                    case "ko": return SystemLanguage.Korean;
-                    case "lv": return SystemLanguage.Latvian;
-                    case "lt": return SystemLanguage.Lithuanian;
-                    case "nb": case "nn": case "no": return SystemLanguage.Norwegian;
-                    case "pl": return SystemLanguage.Polish;
-                    case "pt": return SystemLanguage.Portuguese;
-                    case "ro": return SystemLanguage.Romanian;
-                    case "ru": return SystemLanguage.Russian;
-                    case "hr": case "sr": case "bs": return SystemLanguage.SerboCroatian;
-                    case "sk": return SystemLanguage.Slovak;
-                    case "sl": return SystemLanguage.Slovenian;
-                    case "es": return SystemLanguage.Spanish;
-                    case "sv": return SystemLanguage.Swedish;
-                    case "th": return SystemLanguage.Thai;
-                    case "tr": return SystemLanguage.Turkish;
-                    case "uk": return SystemLanguage.Ukrainian;
-                    case "vi": return SystemLanguage.Vietnamese;
-                    default: return SystemLanguage.Unknown;
+                    return SystemLanguage.Norwegian;
                 }
+                if (code == "hr" || code == "sr" || code == "bs")
+                {
+                    return SystemLanguage.SerboCroatian;
+                }
+                // The language's English name matches the enum ("ko-KR" -> "Korean (Korea)" -> Korean); others give Unknown.
+                SystemLanguage lang;
+                return Enum.TryParse(culture.EnglishName.Split(' ')[0], out lang) && lang < SystemLanguage.ChineseSimplified ? lang : SystemLanguage.Unknown;
             }
         }
 
@@ -154,26 +114,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        KeypadEnter = 271,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Menu = 319,
-        LeftShift = 304,
-        LeftControl = 306,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        LeftShift = 304, LeftControl = 306, Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
     // State set through EngineHost is taken at the start of the next frame.
@@ -229,11 +174,7 @@ namespace UnityEngine
         public static int frameCount => Runtime.frameCount;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
-        public static float timeScale
-        {
-            get { return Runtime.timeScale; }
-            set { Runtime.timeScale = Math.Max(0f, value); }
-        }
+        public static float timeScale { get => Runtime.timeScale; set => Runtime.timeScale = Math.Max(0f, value); }
     }
 
     public static class Debug

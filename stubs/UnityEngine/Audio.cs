@@ -14,34 +14,17 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        [SerializeField]
-        private AudioClip m_Clip;
-        [SerializeField]
-        private bool m_Mute;
-        [SerializeField]
-        private float m_Volume = 1f;
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private bool m_Mute;
+        [SerializeField] private float m_Volume = 1f;
         public bool loop;
         public float pitch = 1f;
         private bool playing;
         private float playEnd;
 
-        public AudioClip clip
-        {
-            get { return m_Clip; }
-            set { m_Clip = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
-        }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
-        }
+        public AudioClip clip { get => m_Clip; set => m_Clip = value; }
+        public bool mute { get => m_Mute; set => m_Mute = value; }
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
 
         public bool isPlaying => playing && isActiveAndEnabled && (loop || Time.realtimeSinceStartup < playEnd);
 

@@ -26,11 +26,7 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return go_?.tag; }
-            set { go_.tag = value; }
-        }
+        public string tag { get => go_?.tag; set => go_.tag = value; }
 
         public bool CompareTag(string tag) => go_ is object && go_.CompareTag(tag);
 
@@ -54,8 +50,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField]
-        private bool m_Enabled = true;
+        [SerializeField] private bool m_Enabled = true;
         internal bool enabledCalled;
         internal bool started;
         internal bool startQueued;
@@ -82,58 +77,28 @@ namespace UnityEngine
         internal Transform parent_;
         internal readonly List<Transform> children = new List<Transform>();
 
-        [SerializeField]
-        private Vector3 m_LocalPosition;
-        [SerializeField]
-        private Quaternion m_LocalRotation = Quaternion.identity;
-        [SerializeField]
-        private Vector3 m_LocalScale = Vector3.one;
+        [SerializeField] private Vector3 m_LocalPosition;
+        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] private Vector3 m_LocalScale = Vector3.one;
 
         internal Transform()
         {
         }
 
-        public Vector3 localPosition
-        {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
-        }
+        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 
         // World position = parent's world position + localPosition.
         public Vector3 position
         {
-            get { return parent_ is null ? m_LocalPosition : parent_.position + m_LocalPosition; }
-            set { m_LocalPosition = parent_ is null ? value : value - parent_.position; }
+            get => parent_ is null ? m_LocalPosition : parent_.position + m_LocalPosition;
+            set => m_LocalPosition = parent_ is null ? value : value - parent_.position;
         }
-
-        public Vector3 localScale
-        {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
-        }
-
+        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Quaternion rotation
         {
-            get { return parent_ is null ? m_LocalRotation : parent_.rotation * m_LocalRotation; }
-            set { m_LocalRotation = parent_ is null ? value : Quaternion.Inverse(parent_.rotation) * value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
+            get => parent_ is null ? m_LocalRotation : parent_.rotation * m_LocalRotation;
+            set => m_LocalRotation = parent_ is null ? value : Quaternion.Inverse(parent_.rotation) * value;
         }
 
         public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
@@ -141,11 +106,7 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
-        public Transform parent
-        {
-            get { return parent_; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get => parent_; set => SetParent(value, true); }
 
         public Transform root
         {
@@ -177,7 +138,10 @@ namespace UnityEngine
             }
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
-            AttachTo(p);
+            if (!ReferenceEquals(p, parent_))
+            {
+                AttachTo(p);
+            }
             if (worldPositionStays)
             {
                 position = worldPosition;
@@ -291,49 +255,22 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        [SerializeField]
-        private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        [SerializeField]
-        private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        [SerializeField]
-        private Vector2 m_SizeDelta = new Vector2(100f, 100f);
-        [SerializeField]
-        private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_SizeDelta = new Vector2(100f, 100f);
+        [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform()
         {
         }
 
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { m_AnchorMin = value; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { m_AnchorMax = value; }
-        }
-
-        public Vector2 sizeDelta
-        {
-            get { return m_SizeDelta; }
-            set { m_SizeDelta = value; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
+        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
+        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
+        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
+        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 
         // Maps to localPosition x and y.
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
+        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 
         public Rect rect => new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
     }

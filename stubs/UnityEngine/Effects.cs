@@ -44,10 +44,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        [SerializeField]
-        private bool m_EmissionEnabled = true;
-        [SerializeField]
-        private MinMaxCurve m_Rate = new MinMaxCurve(10f);
+        [SerializeField] private bool m_EmissionEnabled = true;
+        [SerializeField] private MinMaxCurve m_Rate = new MinMaxCurve(10f);
         private bool playing;
         private float playStart;
 
@@ -99,11 +97,7 @@ namespace UnityEngine
                 constantMax = constant;
             }
 
-            public float constant
-            {
-                get { return constantMax; }
-                set { constantMax = value; }
-            }
+            public float constant { get => constantMax; set => constantMax = value; }
 
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
@@ -118,29 +112,10 @@ namespace UnityEngine
                 this.system = system;
             }
 
-            public bool enabled
-            {
-                get { return system.m_EmissionEnabled; }
-                set { system.m_EmissionEnabled = value; }
-            }
-
-            public MinMaxCurve rate
-            {
-                get { return system.m_Rate; }
-                set { system.m_Rate = value; }
-            }
-
-            public MinMaxCurve rateOverTime
-            {
-                get { return system.m_Rate; }
-                set { system.m_Rate = value; }
-            }
-
-            public float rateOverTimeMultiplier
-            {
-                get { return system.m_Rate.constantMax; }
-                set { system.m_Rate.constantMax = value; }
-            }
+            public bool enabled { get => system.m_EmissionEnabled; set => system.m_EmissionEnabled = value; }
+            public MinMaxCurve rate { get => system.m_Rate; set => system.m_Rate = value; }
+            public MinMaxCurve rateOverTime { get => system.m_Rate; set => system.m_Rate = value; }
+            public float rateOverTimeMultiplier { get => system.m_Rate.constantMax; set => system.m_Rate.constantMax = value; }
         }
     }
 }

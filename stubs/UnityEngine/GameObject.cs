@@ -58,11 +58,7 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return tag_; }
-            set { tag_ = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-        }
+        public string tag { get => tag_; set => tag_ = string.IsNullOrEmpty(value) ? "Untagged" : value; }
 
         public int layer
         {

@@ -20,11 +20,7 @@ namespace UnityEngine
             instanceId = Runtime.NextId();
         }
 
-        public string name
-        {
-            get { return GetName(); }
-            set { SetName(value); }
-        }
+        public string name { get => GetName(); set => SetName(value); }
 
         internal virtual string GetName() => name_;
         internal virtual void SetName(string value) => name_ = value ?? "";

@@ -6,22 +6,11 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        [SerializeField]
-        private Vector2 m_Offset;
-        [SerializeField]
-        private bool m_IsTrigger;
+        [SerializeField] private Vector2 m_Offset;
+        [SerializeField] private bool m_IsTrigger;
 
-        public Vector2 offset
-        {
-            get { return m_Offset; }
-            set { m_Offset = value; }
-        }
-
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
-        }
+        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
 
         // Centre = transform position + offset; scale and rotation are ignored.
         internal Vector2 Center => (Vector2)transform.position + m_Offset;
@@ -40,14 +29,9 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        [SerializeField]
-        private Vector2 m_Size = Vector2.one;
+        [SerializeField] private Vector2 m_Size = Vector2.one;
 
-        public Vector2 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
+        public Vector2 size { get => m_Size; set => m_Size = value; }
 
         internal override float SurfaceDistance(Vector2 p)
         {
@@ -126,14 +110,9 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        [SerializeField]
-        private float m_Radius = 0.5f;
+        [SerializeField] private float m_Radius = 0.5f;
 
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
+        public float radius { get => m_Radius; set => m_Radius = value; }
 
         internal override float SurfaceDistance(Vector2 p) => (p - Center).magnitude - m_Radius;
 

@@ -8,37 +8,16 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        [SerializeField]
-        private float m_OrthographicSize = 640f;
-        [SerializeField]
-        private bool m_Orthographic = true;
-        [SerializeField]
-        private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+        [SerializeField] private float m_OrthographicSize = 640f;
+        [SerializeField] private bool m_Orthographic = true;
+        [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public float depth;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float fieldOfView = 60f;
-        public int cullingMask = -1;
 
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
-        }
-
-        public bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
-        }
+        public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
+        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
 
         // Normalized viewport rectangle.
-        public Rect rect
-        {
-            get { return m_Rect; }
-            set { m_Rect = value; }
-        }
+        public Rect rect { get => m_Rect; set => m_Rect = value; }
 
         public Rect pixelRect => new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height);
         public int pixelWidth => (int)pixelRect.width;
@@ -128,29 +107,10 @@ namespace UnityEngine
 
         internal override Object CloneAsset() => new Material(this) { name = name + "(Clone)" };
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
         public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
         public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
@@ -166,21 +126,13 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField]
-        private bool m_Enabled = true;
-        [SerializeField]
-        private Material m_Material;
-        [SerializeField]
-        private string m_SortingLayerName = "Default";
-        [SerializeField]
-        private int m_SortingOrder;
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private Material m_Material;
+        [SerializeField] private string m_SortingLayerName = "Default";
+        [SerializeField] private int m_SortingOrder;
         private bool instanced;
 
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 
         public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
@@ -203,76 +155,34 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
-
-        public string sortingLayerName
-        {
-            get { return m_SortingLayerName; }
-            set { m_SortingLayerName = value; }
-        }
-
-        public int sortingOrder
-        {
-            get { return m_SortingOrder; }
-            set { m_SortingOrder = value; }
-        }
+        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
+        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
     }
 
     public class SpriteRenderer : Renderer
     {
-        [SerializeField]
-        private Sprite m_Sprite;
-        [SerializeField]
-        private Color m_Color = Color.white;
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Color m_Color = Color.white;
         public bool flipX;
         public bool flipY;
 
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
-
-        public Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Color color { get => m_Color; set => m_Color = value; }
     }
 
     public class LineRenderer : Renderer
     {
-        [SerializeField]
-        private Vector3[] m_Positions = { Vector3.zero, Vector3.zero };
-        [SerializeField]
-        private Color m_StartColor = Color.white;
-        [SerializeField]
-        private Color m_EndColor = Color.white;
+        [SerializeField] private Vector3[] m_Positions = { Vector3.zero, Vector3.zero };
+        [SerializeField] private Color m_StartColor = Color.white;
+        [SerializeField] private Color m_EndColor = Color.white;
         public float startWidth = 1f;
         public float endWidth = 1f;
         public bool useWorldSpace = true;
 
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-        }
-
-        public Color startColor
-        {
-            get { return m_StartColor; }
-            set { m_StartColor = value; }
-        }
-
-        public Color endColor
-        {
-            get { return m_EndColor; }
-            set { m_EndColor = value; }
-        }
+        public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, Math.Max(0, value)); }
+        public Color startColor { get => m_StartColor; set => m_StartColor = value; }
+        public Color endColor { get => m_EndColor; set => m_EndColor = value; }
 
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
@@ -280,12 +190,6 @@ namespace UnityEngine
         // Sets up to positionCount points.
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
 
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(m_Positions, positions, n);
-            return n;
-        }
 
         [Obsolete("Use startColor and endColor instead.")]
         public void SetColors(Color start, Color end)
@@ -294,12 +198,6 @@ namespace UnityEngine
             m_EndColor = end;
         }
 
-        [Obsolete("Use startWidth and endWidth instead.")]
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
 
         [Obsolete("Use positionCount instead.")]
         public void SetVertexCount(int count) => positionCount = count;
@@ -310,17 +208,8 @@ namespace UnityEngine
         internal int width_;
         internal int height_;
 
-        public virtual int width
-        {
-            get { return width_; }
-            set { width_ = value; }
-        }
-
-        public virtual int height
-        {
-            get { return height_; }
-            set { height_ = value; }
-        }
+        public virtual int width { get => width_; set => width_ = value; }
+        public virtual int height { get => height_; set => height_ = value; }
     }
 
     public enum TextureFormat

@@ -59,14 +59,7 @@ namespace UnityEngine
 
     internal static class Runtime
     {
-        internal enum Wait
-        {
-            Running,
-            NextFrame,
-            Seconds,
-            EndOfFrame,
-            Coroutine
-        }
+        internal enum Wait { Running, NextFrame, Seconds, EndOfFrame, Coroutine }
 
         internal sealed class Messages
         {
@@ -405,11 +398,11 @@ namespace UnityEngine
 
         internal static void StopCoroutines(Predicate<Coroutine> match)
         {
-            foreach (Coroutine co in coroutines.ToArray())
+            for (int i = coroutines.Count - 1; i >= 0; i--)
             {
-                if (match(co))
+                if (i < coroutines.Count && match(coroutines[i]))
                 {
-                    Stop(co);
+                    Stop(coroutines[i]);
                 }
             }
         }

@@ -144,12 +144,6 @@ namespace UnityEngine
                 callback?.Invoke(true);
             }
 
-            public void Authenticate(Action<bool, string> callback)
-            {
-                authenticated = true;
-                callback?.Invoke(true, null);
-            }
-
             public void LoadFriends(Action<bool> callback) => callback?.Invoke(authenticated);
         }
 
