@@ -41,8 +41,7 @@ namespace Facebook.Unity
                 Dictionary<string, object> me = FacebookState.Me(state);
                 string id = (string)me["id"];
                 EngineHost.Print("[Facebook] logged in as " + me["first_name"] + " (" + id + ")");
-                result = FacebookState.Answer(new Dictionary<string, object> { { "user_id", id }, { "access_token", new AccessToken(id).TokenString } });
-                result.AccessToken = new AccessToken(id);
+                result = FacebookState.Answer(new Dictionary<string, object> { { "user_id", id }, { "access_token", "local-token-" + id } });
             }
             callback?.Invoke(result);
         }
@@ -75,9 +74,7 @@ namespace Facebook.Unity
             EngineHost.Print("[Facebook] share " + contentURL + " | " + contentTitle + " | " + contentDescription
                 + (photoURL == null ? "" : " | " + photoURL));
             string postId = "post_" + (++requestCount);
-            Result result = FacebookState.Answer(new Dictionary<string, object> { { "postId", postId } });
-            result.PostId = postId;
-            callback?.Invoke(result);
+            callback?.Invoke(FacebookState.Answer(new Dictionary<string, object> { { "postId", postId } }));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
@@ -89,9 +86,7 @@ namespace Facebook.Unity
                 + (filters != null ? " filters " + string.Join(",", filters) : "")
                 + (string.IsNullOrEmpty(data) ? "" : " data " + data));
             string requestId = "request_" + (++requestCount);
-            Result result = FacebookState.Answer(new Dictionary<string, object> { { "request", requestId }, { "to", recipients } });
-            result.RequestID = requestId;
-            callback?.Invoke(result);
+            callback?.Invoke(FacebookState.Answer(new Dictionary<string, object> { { "request", requestId }, { "to", recipients } }));
         }
 
         internal static string LoggedInUserId()

@@ -27,7 +27,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IAppLinkResult : IResult
@@ -37,12 +36,10 @@ namespace Facebook.Unity
 
     public interface IShareResult : IResult
     {
-        string PostId { get; }
     }
 
     public interface IAppRequestResult : IResult
     {
-        string RequestID { get; }
     }
 
     public class AccessToken
@@ -50,7 +47,6 @@ namespace Facebook.Unity
         internal AccessToken(string userId)
         {
             UserId = userId;
-            TokenString = "local-token-" + userId;
         }
 
         // The logged-in user's token, or null; follows facebook.json.
@@ -64,20 +60,16 @@ namespace Facebook.Unity
         }
 
         public string UserId { get; private set; }
-        public string TokenString { get; private set; }
     }
 
     internal class Result : IGraphResult, ILoginResult, IAppLinkResult, IShareResult, IAppRequestResult
     {
         public string Error { get; set; }
         public string RawResult { get; set; }
-        public bool Cancelled { get; set; }
+        public bool Cancelled => false;
         public IDictionary<string, object> ResultDictionary { get; set; }
         public Texture2D Texture { get; set; }
-        public AccessToken AccessToken { get; set; }
         public string Url { get; set; }
-        public string PostId { get; set; }
-        public string RequestID { get; set; }
     }
 
     public static class Utilities

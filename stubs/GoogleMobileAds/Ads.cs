@@ -14,8 +14,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class InterstitialAd
@@ -28,7 +26,6 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) => this.adUnitId = adUnitId;
 
         public void LoadAd(AdRequest request) => loaded = true;
-        public bool IsLoaded() => loaded;
         public void Destroy() => loaded = false;
 
         public void Show()
@@ -70,7 +67,7 @@ namespace GoogleMobileAds.Api
             }
             loaded = false;
             EngineHost.Print("[GoogleMobileAds] rewarded video shown (" + adUnitId + ")");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

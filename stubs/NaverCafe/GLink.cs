@@ -23,12 +23,7 @@ public class GLinkAndroid : IGLink
     }
 }
 
-public class GLinkiOS : IGLink
+// The iOS bridge prints the same way.
+public class GLinkiOS : GLinkAndroid
 {
-    public void executeHome() => EngineHost.Print("[NaverCafe] home");
-
-    public void executeArticlePostWithImage(int imageType, string title, string content, string filePath)
-    {
-        EngineHost.Print("[NaverCafe] post (image type " + imageType + "): " + title + " / " + content + " / " + filePath);
-    }
 }

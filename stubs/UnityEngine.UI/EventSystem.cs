@@ -20,7 +20,6 @@ namespace UnityEngine.EventSystems
                 }
                 return current_;
             }
-            set => current_ = value;
         }
 
         protected virtual void OnEnable()
@@ -37,29 +36,22 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        protected readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem) => m_EventSystem = eventSystem;
+        public BaseEventData(EventSystem eventSystem)
+        {
+        }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
     }
 
     public struct RaycastResult
     {
-        public GameObject gameObject;
-        public float distance;
-        public Vector2 screenPosition;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Text, Image and RawImage (nothing is drawn).
+// Stand-in for UnityEngine.UI graphics: Graphic, Text, Image and RawImage (nothing is drawn).
 namespace UnityEngine.UI
 {
     // State sits in [SerializeField] fields so Instantiate copies it.
@@ -13,29 +13,18 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text
         {
             get => m_Text;
             set => m_Text = value ?? "";
         }
-
-        public int fontSize
-        {
-            get => m_FontSize;
-            set => m_FontSize = value;
-        }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
 
@@ -55,7 +44,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] private Texture m_Texture;
 

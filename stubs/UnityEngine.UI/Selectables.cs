@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI selectables: Selectable, ColorBlock, Button and Toggle (clicks come from PointerEventData).
+// Stand-in for UnityEngine.UI selectables: Selectable, ColorBlock, Button and Toggle (clicks come through OnPointerClick).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -7,20 +7,12 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
         public Color disabledColor { get; set; }
-        public float colorMultiplier { get; set; }
-        public float fadeDuration { get; set; }
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = Color.white,
-            highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-            pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-            disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
-            colorMultiplier = 1f,
-            fadeDuration = 0.1f
+            disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f)
         };
     }
 
@@ -31,8 +23,6 @@ namespace UnityEngine.UI
         // State sits in [SerializeField] fields so Instantiate copies it; runtime listeners are not copied.
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
-        [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-        [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable
         {
@@ -40,27 +30,10 @@ namespace UnityEngine.UI
             set => m_Interactable = value;
         }
 
-        public Transition transition
-        {
-            get => m_Transition;
-            set => m_Transition = value;
-        }
+        public Transition transition => m_Transition;
 
-        public ColorBlock colors
-        {
-            get => m_Colors;
-            set => m_Colors = value;
-        }
-
-        public Graphic targetGraphic
-        {
-            get => m_TargetGraphic;
-            set => m_TargetGraphic = value;
-        }
-
-        // Clicks count only with the left button on an active, enabled, interactable selectable.
-        protected bool CanClick(PointerEventData eventData) => gameObject.activeInHierarchy && enabled && interactable
-            && (eventData == null || eventData.button == PointerEventData.InputButton.Left);
+        // Clicks count only on an active, enabled, interactable selectable.
+        protected bool CanClick() => gameObject.activeInHierarchy && enabled && interactable;
     }
 
     public class Button : Selectable
@@ -69,11 +42,11 @@ namespace UnityEngine.UI
         {
         }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (CanClick(eventData))
+            if (CanClick())
             {
                 onClick.Invoke();
             }
@@ -106,7 +79,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (CanClick(eventData))
+            if (CanClick())
             {
                 isOn = !isOn;
             }

@@ -5,14 +5,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string className;
-
-        public AndroidJavaObject(string className, params object[] args) : this(className)
-        {
-            EngineHost.Print("[AndroidJava] new " + className + "(" + Args(args) + ")");
-        }
 
         internal AndroidJavaObject(string className)
         {
@@ -21,34 +16,13 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) => Print(methodName, args);
 
-        public T Call<T>(string methodName, params object[] args)
-        {
-            Print(methodName, args);
-            return Result<T>(methodName);
-        }
-
         public void CallStatic(string methodName, params object[] args) => Print(methodName, args);
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            Print(methodName, args);
-            return Result<T>(methodName);
-        }
-
-        public T Get<T>(string fieldName) => GetStatic<T>(fieldName);
 
         // An AndroidJavaObject result is a stand-in whose calls print too; other types come back as default.
         public T GetStatic<T>(string fieldName)
         {
             EngineHost.Print("[AndroidJava] get " + className + "." + fieldName);
             return Result<T>(fieldName);
-        }
-
-        public void Set<T>(string fieldName, T value) => SetStatic(fieldName, value);
-        public void SetStatic<T>(string fieldName, T value) => EngineHost.Print("[AndroidJava] set " + className + "." + fieldName + " = " + Args(new object[] { value }));
-
-        public void Dispose()
-        {
         }
 
         private void Print(string methodName, object[] args) => EngineHost.Print("[AndroidJava] " + className + "." + methodName + "(" + Args(args) + ")");

@@ -4,29 +4,24 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     public class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Mute;
-        [SerializeField] private float m_Volume = 1f;
-        public bool loop;
-        public float pitch = 1f;
         private bool playing;
         private float playEnd;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
 
-        public bool isPlaying => playing && isActiveAndEnabled && (loop || Time.realtimeSinceStartup < playEnd);
+        public bool isPlaying => playing && isActiveAndEnabled && Time.realtimeSinceStartup < playEnd;
 
         public void Play()
         {
@@ -41,17 +36,6 @@ namespace UnityEngine
             }
             playing = true;
             playEnd = Time.realtimeSinceStartup + m_Clip.length;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip is null || !isActiveAndEnabled)
-            {
-                return;
-            }
-            float end = Time.realtimeSinceStartup + clip.length;
-            playEnd = isPlaying ? Mathf.Max(playEnd, end) : end;
-            playing = true;
         }
 
         public void Stop() => playing = false;

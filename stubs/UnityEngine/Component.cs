@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's Component, Behaviour, Transform and RectTransform (positions ignore rotation and scale).
-using System.Collections;
+// Stand-in for UnityEngine's Component, Behaviour, Transform and RectTransform (positions ignore scale).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,13 +29,9 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => go_ is object && go_.CompareTag(tag);
 
-        public Component GetComponent(System.Type type) => go_?.GetComponent(type);
         public T GetComponent<T>() => go_ is null ? default(T) : go_.GetComponent<T>();
-        public T[] GetComponents<T>() => go_?.GetComponents<T>() ?? new T[0];
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go_ is null ? default(T) : go_.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go_?.GetComponentsInChildren<T>(includeInactive) ?? new T[0];
         public T GetComponentInParent<T>(bool includeInactive = false) => go_ is null ? default(T) : go_.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go_?.GetComponentsInParent<T>(includeInactive) ?? new T[0];
 
         // Engine hooks for the built-in components (called when the component starts or stops counting as enabled).
         internal virtual void OnEngineEnable()
@@ -72,13 +67,12 @@ namespace UnityEngine
         public bool isActiveAndEnabled => m_Enabled && go_ is object && go_.activeInHierarchy;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parent_;
         internal readonly List<Transform> children = new List<Transform>();
 
         [SerializeField] private Vector3 m_LocalPosition;
-        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
         [SerializeField] private Vector3 m_LocalScale = Vector3.one;
 
         internal Transform()
@@ -87,26 +81,14 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 
-        // World position = parent's world position + localPosition.
         public Vector3 position
         {
             get => parent_ is null ? m_LocalPosition : parent_.position + m_LocalPosition;
             set => m_LocalPosition = parent_ is null ? value : value - parent_.position;
         }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
-        public Quaternion rotation
-        {
-            get => parent_ is null ? m_LocalRotation : parent_.rotation * m_LocalRotation;
-            set => m_LocalRotation = parent_ is null ? value : Quaternion.Inverse(parent_.rotation) * value;
-        }
 
-        public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
-        public void Translate(Vector3 translation) => position += translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        public Transform parent { get => parent_; set => SetParent(value, true); }
+        public Transform parent => parent_;
 
         public Transform root
         {
@@ -137,7 +119,6 @@ namespace UnityEngine
                 return;
             }
             Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
             if (!ReferenceEquals(p, parent_))
             {
                 AttachTo(p);
@@ -145,7 +126,6 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = worldPosition;
-                rotation = worldRotation;
             }
             Runtime.SyncTree(go_);
         }
@@ -171,29 +151,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) => children[index];
-
-        // Relative path such as "Panel/Button"; inactive children count.
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.children.Find(c => c.go_.name == part);
-                if (t is null)
-                {
-                    return null;
-                }
-            }
-            return t;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
 
         public int GetSiblingIndex() => parent_ is null ? RootSiblings().IndexOf(this) : parent_.children.IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
@@ -224,13 +181,10 @@ namespace UnityEngine
             return roots;
         }
 
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
         // AddComponent<RectTransform>() on a plain object swaps its Transform for a RectTransform.
         internal void ReplaceWith(Transform replacement)
         {
             replacement.m_LocalPosition = m_LocalPosition;
-            replacement.m_LocalRotation = m_LocalRotation;
             replacement.m_LocalScale = m_LocalScale;
             replacement.parent_ = parent_;
             if (parent_ is object)
@@ -258,7 +212,6 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_SizeDelta = new Vector2(100f, 100f);
-        [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform()
         {
@@ -267,11 +220,7 @@ namespace UnityEngine
         public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 
-        // Maps to localPosition x and y.
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-
-        public Rect rect => new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
     }
 }

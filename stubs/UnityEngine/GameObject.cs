@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: activation, tag and layer, components, Find.
+// Stand-in for UnityEngine.GameObject: activation, tag and layer, components.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,10 +13,6 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         private string tag_ = "Untagged";
         private int layer_;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
@@ -40,7 +36,6 @@ namespace UnityEngine
         }
 
         public Transform transform => transform_;
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelf_;
 
         public bool activeInHierarchy
@@ -86,8 +81,6 @@ namespace UnityEngine
             Runtime.SyncTree(this);
         }
 
-        // ---- Components ----
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type componentType)
@@ -109,31 +102,9 @@ namespace UnityEngine
                 }
                 return transform_;
             }
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
-                }
-            }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Runtime.Attach(this, c);
             return c;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         public T GetComponent<T>()
@@ -147,10 +118,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         // Depth first, this object first.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -166,7 +133,7 @@ namespace UnityEngine
             {
                 return;
             }
-            result.AddRange(go.GetComponents<T>());
+            result.AddRange(go.components.Where(c => !c.destroyed).OfType<T>());
             foreach (Transform child in go.transform_.children.ToArray())
             {
                 CollectInChildren(child.go_, includeInactive, result);
@@ -188,59 +155,5 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (Transform t = transform_; t is object; t = t.parent_)
-            {
-                if (includeInactive || t.go_.activeInHierarchy)
-                {
-                    result.AddRange(t.go_.GetComponents<T>());
-                }
-            }
-            return result.ToArray();
-        }
-
-        // ---- Find ----
-
-        // Active objects only. "a/b" looks for b whose parent is named a.
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name))
-            {
-                return null;
-            }
-            string[] path = name.Trim('/').Split('/');
-            bool fromRoot = name.StartsWith("/", StringComparison.Ordinal);
-            foreach (GameObject g in Runtime.gameObjects.ToArray())
-            {
-                if (!g.destroyed && g.activeInHierarchy && MatchesPath(g.transform_, path, fromRoot))
-                {
-                    return g;
-                }
-            }
-            return null;
-        }
-
-        private static bool MatchesPath(Transform t, string[] path, bool fromRoot)
-        {
-            for (int i = path.Length - 1; i >= 0; i--)
-            {
-                if (t is null || t.go_.name != path[i])
-                {
-                    return false;
-                }
-                t = t.parent_;
-            }
-            return !fromRoot || t is null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Runtime.gameObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag_ == tag).ToArray();
     }
 }

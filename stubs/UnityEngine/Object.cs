@@ -25,8 +25,6 @@ namespace UnityEngine
         internal virtual string GetName() => name_;
         internal virtual void SetName(string value) => name_ = value ?? "";
 
-        public int GetInstanceID() => instanceId;
-
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => instanceId;
 
@@ -62,33 +60,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object exists) => !(exists is null) && !exists.destroyed;
-
-        // ---- Instantiate ----
-
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation);
-
-        // Copies an asset-like object (Material, Texture...). Game objects go through Cloner.
-        internal virtual Object CloneAsset()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.instanceId = Runtime.NextId();
-            copy.destroyed = false;
-            copy.pendingDestroy = false;
-            copy.name_ = name_ + "(Clone)";
-            return copy;
-        }
-
-        // ---- Destroy ----
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
         // Takes effect at the end of the frame (or once t seconds of scaled time have passed).
         public static void Destroy(Object obj, float t = 0f)
@@ -109,16 +81,6 @@ namespace UnityEngine
             Runtime.pendingDestroys.Add(new KeyValuePair<Object, double>(obj, Runtime.time + Math.Max(0f, t)));
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
-            Runtime.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -129,15 +91,9 @@ namespace UnityEngine
             go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        // ---- Find ----
-
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
         // Creation order. Inactive objects only when asked for.
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>
             FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 
         public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
         {
@@ -150,24 +106,19 @@ namespace UnityEngine
         }
     }
 
-    // Instantiate: copies a whole tree and the serialized state of its components.
+    // Instantiate: copies a whole tree (of a GameObject or Component) and the serialized state of its components.
     internal static class Cloner
     {
         private const int MaxDepth = 10;
         private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (original is null || original.destroyed)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source is null)
-            {
-                return original.CloneAsset();
-            }
-
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             Runtime.holdDepth++;
@@ -179,31 +130,7 @@ namespace UnityEngine
                     CopyFields(pair.Key, pair.Value, map, 0);
                 }
                 root.name = source.name + "(Clone)";
-
-                Transform src = source.transform;
-                Transform dst = root.transform;
-                if (parent is object && !parent.destroyed)
-                {
-                    dst.AttachTo(parent);
-                    if (worldStays)
-                    {
-                        dst.position = src.position;
-                        dst.rotation = src.rotation;
-                    }
-                }
-                else
-                {
-                    dst.localPosition = src.position;
-                    dst.localRotation = src.rotation;
-                }
-                if (position.HasValue)
-                {
-                    dst.position = position.Value;
-                }
-                if (rotation.HasValue)
-                {
-                    dst.rotation = rotation.Value;
-                }
+                root.transform.localPosition = source.transform.position;
                 return map[original];
             }
             finally

@@ -6,14 +6,8 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        [SerializeField] private Vector2 m_Offset;
-        [SerializeField] private bool m_IsTrigger;
-
-        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
-        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-
-        // Centre = transform position + offset; scale and rotation are ignored.
-        internal Vector2 Center => (Vector2)transform.position + m_Offset;
+        // The transform position; scale is ignored.
+        internal Vector2 Center => transform.position;
 
         // Distance from p to the shape's surface (negative inside).
         internal virtual float SurfaceDistance(Vector2 p) => float.PositiveInfinity;
@@ -151,21 +145,14 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
-        public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public Vector2 centroid { get; set; }
-        public float fraction { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // Colliders count when enabled, active in the hierarchy, not destroyed and on a layer in the mask.
         private static IEnumerable<Collider2D> Colliders(int layerMask)
@@ -200,24 +187,16 @@ namespace UnityEngine
                 if (col.Cast(origin, dir, radius, out float t, out Vector2 normal) && t <= distance && t < bestT)
                 {
                     bestT = t;
-                    Vector2 centroid = origin + dir * t;
                     best = new RaycastHit2D
                     {
                         collider = col,
-                        centroid = centroid,
                         normal = normal,
-                        point = centroid - normal * radius,
-                        distance = t,
-                        fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance
+                        distance = t
                     };
                 }
             }
             return best;
         }
-
-        // A ray is a cast with radius 0 (colliders containing the origin are skipped as well).
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            CircleCast(origin, 0f, direction, distance, layerMask);
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
         {
@@ -230,12 +209,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            Collider2D[] all = OverlapCircleAll(point, radius, layerMask);
-            return all.Length > 0 ? all[0] : null;
         }
     }
 }

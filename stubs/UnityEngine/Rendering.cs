@@ -9,20 +9,12 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 640f;
-        [SerializeField] private bool m_Orthographic = true;
         [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
 
         // Normalized viewport rectangle.
         public Rect rect { get => m_Rect; set => m_Rect = value; }
 
         public Rect pixelRect => new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height);
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
-        public float aspect => pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f;
 
         // First enabled camera tagged "MainCamera", else the first camera.
         public static Camera main
@@ -54,74 +46,36 @@ namespace UnityEngine
             Vector3 cam = transform.position;
             return new Vector3(cam.x + (position.x - pr.center.x) * unitsPerPixel, cam.y + (position.y - pr.center.y) * unitsPerPixel, cam.z + position.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            float pixelsPerUnit = m_OrthographicSize > 0f ? pr.height / (2f * m_OrthographicSize) : 0f;
-            Vector3 cam = transform.position;
-            return new Vector3(pr.center.x + (position.x - cam.x) * pixelsPerUnit, pr.center.y + (position.y - cam.y) * pixelsPerUnit, position.z - cam.z);
-        }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
     {
-        private readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-
-        public Shader shader;
 
         internal Material()
         {
             name = "Default-Material";
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            name = shader?.name ?? "";
-        }
-
         public Material(Material source)
         {
-            if (source is null)
-            {
-                return;
-            }
             name = source.name;
-            shader = source.shader;
-            scales = new Dictionary<string, Vector2>(source.scales);
-            offsets = new Dictionary<string, Vector2>(source.offsets);
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
         }
 
-        internal override Object CloneAsset() => new Material(this) { name = name + "(Clone)" };
-
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
-        public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
-        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
+        // Texture scale and offset are not kept: nothing reads them back.
+        public void SetTextureScale(string name, Vector2 value)
+        {
+        }
+
+        public void SetTextureOffset(string name, Vector2 value)
+        {
+        }
+
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out Color v) ? v : Color.white;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetTexture(string name, Texture value) => textures[name] = value;
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture v) ? v : null;
     }
 
     public class Renderer : Component
@@ -133,8 +87,6 @@ namespace UnityEngine
         private bool instanced;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
         // Like Unity, the first use makes this renderer's own copy of its material.
         public Material material
@@ -148,14 +100,8 @@ namespace UnityEngine
                 }
                 return m_Material;
             }
-            set
-            {
-                m_Material = value;
-                instanced = true;
-            }
         }
 
-        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
     }
@@ -163,67 +109,37 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Color color { get => m_Color; set => m_Color = value; }
     }
 
+    // Positions and colours are not kept: nothing reads them back.
     public class LineRenderer : Renderer
     {
-        [SerializeField] private Vector3[] m_Positions = { Vector3.zero, Vector3.zero };
-        [SerializeField] private Color m_StartColor = Color.white;
-        [SerializeField] private Color m_EndColor = Color.white;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public bool useWorldSpace = true;
-
-        public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, Math.Max(0, value)); }
-        public Color startColor { get => m_StartColor; set => m_StartColor = value; }
-        public Color endColor { get => m_EndColor; set => m_EndColor = value; }
-
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
-
-        // Sets up to positionCount points.
-        public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
-
+        public void SetPositions(Vector3[] positions)
+        {
+        }
 
         [Obsolete("Use startColor and endColor instead.")]
         public void SetColors(Color start, Color end)
         {
-            m_StartColor = start;
-            m_EndColor = end;
         }
-
-
-        [Obsolete("Use positionCount instead.")]
-        public void SetVertexCount(int count) => positionCount = count;
     }
 
     public class Texture : Object
     {
-        internal int width_;
-        internal int height_;
-
-        public virtual int width { get => width_; set => width_ = value; }
-        public virtual int height { get => height_; set => height_ = value; }
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
+        RGBA32 = 4
     }
 
     public class Texture2D : Texture
     {
+        private int width_;
+        private int height_;
         private Color32[] pixels;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
@@ -244,15 +160,6 @@ namespace UnityEngine
             height_ = Math.Max(0, h);
             pixels = new Color32[width_ * height_];
         }
-
-        internal override Object CloneAsset()
-        {
-            Texture2D copy = (Texture2D)base.CloneAsset();
-            copy.pixels = (Color32[])pixels.Clone();
-            return copy;
-        }
-
-        public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width_ && y < height_ ? (Color)pixels[y * width_ + x] : Color.clear;
 
         public void SetPixel(int x, int y, Color color)
         {
@@ -281,7 +188,7 @@ namespace UnityEngine
         // A real PNG: RGB for RGB24, RGBA otherwise; row 0 of the texture is the bottom row.
         public byte[] EncodeToPNG()
         {
-            bool alpha = format != TextureFormat.RGB24 && format != TextureFormat.RGB565;
+            bool alpha = format != TextureFormat.RGB24;
             int channels = alpha ? 4 : 3;
             var raw = new MemoryStream();
             using (var z = new ZLibStream(raw, CompressionLevel.Optimal, true))
@@ -396,31 +303,13 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        private Vector2 normalizedPivot;
-
-        // In pixels, like Unity.
-        public Vector2 pivot => new Vector2(normalizedPivot.x * rect.width, normalizedPivot.y * rect.height);
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, normalizedPivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture is object ? texture.name : "" };
+            new Sprite { name = texture is object ? texture.name : "" };
     }
 
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
         public static void DrawLine(Vector3 from, Vector3 to)
-        {
-        }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
         {
         }
     }

@@ -53,7 +53,7 @@ namespace UnityEngine
             }
         }
 
-        // GetKeyDown and GetKeyUp are both true during the next frame only.
+        // GetKeyUp is true during the next frame only.
         public static void PressKey(KeyCode key) => Input.requestedKeys.Add(key);
     }
 
@@ -71,7 +71,6 @@ namespace UnityEngine
             internal MonoBehaviour owner;
             internal string method;
             internal double due;
-            internal double repeat;
             internal long order;
         }
 
@@ -96,15 +95,11 @@ namespace UnityEngine
         // Time, kept in double so long runs do not drift.
         internal static double time;
         internal static double unscaledTime;
-        internal static double levelLoadTime;
         internal static float deltaTime = EngineHost.FrameTime;
-        internal static float unscaledDeltaTime = EngineHost.FrameTime;
         internal static float timeScale = 1f;
         internal static int frameCount;
 
         internal static int NextId() => nextId++;
-
-        // ---- Registry and lifecycle ----
 
         internal static void Attach(GameObject go, Component c)
         {
@@ -228,8 +223,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- Messages ----
-
         internal static Messages MessagesFor(Type type)
         {
             lock (messageCache)
@@ -298,11 +291,9 @@ namespace UnityEngine
             }
         }
 
-        // ---- Coroutines ----
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            var co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -377,7 +368,6 @@ namespace UnityEngine
         private static void Finish(Coroutine co)
         {
             co.done = true;
-            co.finished = true;
             coroutines.Remove(co);
             foreach (Coroutine w in co.waiters.ToArray())
             {
@@ -425,16 +415,14 @@ namespace UnityEngine
             }
         }
 
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
             if (FindMethod(owner.GetType(), method, false) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
                 return;
             }
-            invokes.Add(new InvokeEntry { owner = owner, method = method, due = time + Math.Max(0f, delay), repeat = repeat, order = invokeOrder++ });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, due = time + Math.Max(0f, delay), order = invokeOrder++ });
         }
 
         private static void RunInvokes()
@@ -451,14 +439,7 @@ namespace UnityEngine
                     invokes.Remove(entry);
                     continue;
                 }
-                if (entry.repeat > 0)
-                {
-                    entry.due += entry.repeat;
-                }
-                else
-                {
-                    invokes.Remove(entry);
-                }
+                invokes.Remove(entry);
                 MethodInfo m = FindMethod(entry.owner.GetType(), entry.method, false);
                 if (m != null)
                 {
@@ -466,8 +447,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        // ---- Destroy ----
 
         internal static void DestroyNow(Object obj)
         {
@@ -608,15 +587,11 @@ namespace UnityEngine
             return false;
         }
 
-        // ---- Scenes ----
-
         internal static void RegisterScene(string name, Action build)
         {
             scenes.RemoveAll(s => s.Key == name);
             scenes.Add(new KeyValuePair<string, Action>(name, build));
         }
-
-        internal static string SceneNameAt(int index) => index >= 0 && index < scenes.Count ? scenes[index].Key : null;
 
         // Takes effect at the start of the next Frame().
         internal static void RequestScene(string name)
@@ -639,8 +614,7 @@ namespace UnityEngine
                 }
             }
             int index = scenes.FindIndex(s => s.Key == name);
-            activeScene = new Scene(name, index);
-            levelLoadTime = time;
+            activeScene = new Scene(name);
             // Awake/OnEnable are held while the builder runs, then given in creation order.
             holdDepth++;
             try
@@ -653,8 +627,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- Frame ----
-
         internal static void Frame()
         {
             if (inFrame)
@@ -665,7 +637,6 @@ namespace UnityEngine
             try
             {
                 frameCount++;
-                unscaledDeltaTime = EngineHost.FrameTime;
                 deltaTime = EngineHost.FrameTime * timeScale;
                 unscaledTime += EngineHost.FrameTime;
                 time += deltaTime;
@@ -753,8 +724,8 @@ namespace UnityEngine
             holdDepth = 0;
             pendingScene = null;
             activeScene = default(Scene);
-            time = unscaledTime = levelLoadTime = 0;
-            deltaTime = unscaledDeltaTime = EngineHost.FrameTime;
+            time = unscaledTime = 0;
+            deltaTime = EngineHost.FrameTime;
             timeScale = 1f;
             frameCount = 0;
             Input.Reset();

@@ -7,41 +7,16 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserState
-    {
-        Online,
-        OnlineAndAway,
-        OnlineAndBusy,
-        Offline,
-        Playing
-    }
-
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-        bool isFriend { get; }
-        UserState state { get; }
-        Texture2D image { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        void LoadFriends(Action<bool> callback);
-        IUserProfile[] friends { get; }
         bool authenticated { get; }
-        bool underage { get; }
     }
 
     public interface IAchievement
     {
-        void ReportProgress(Action<bool> callback);
-        string id { get; set; }
-        double percentCompleted { get; set; }
+        string id { get; }
         bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
     }
 }
 
@@ -93,8 +68,6 @@ namespace UnityEngine
             callback?.Invoke(list);
         }
 
-        public static IAchievement CreateAchievement() => new Achievement();
-
         public static void ShowLeaderboardUI()
         {
             if (scores.Count == 0)
@@ -128,14 +101,7 @@ namespace UnityEngine
 
         private sealed class LocalUser : ILocalUser
         {
-            public string userName => "Player";
-            public string id => "local-player";
-            public bool isFriend => false;
-            public UserState state => UserState.Online;
-            public Texture2D image => null;
-            public IUserProfile[] friends => new IUserProfile[0];
             public bool authenticated { get; private set; }
-            public bool underage => false;
 
             // Succeeds at once.
             public void Authenticate(Action<bool> callback)
@@ -143,8 +109,6 @@ namespace UnityEngine
                 authenticated = true;
                 callback?.Invoke(true);
             }
-
-            public void LoadFriends(Action<bool> callback) => callback?.Invoke(authenticated);
         }
 
         private sealed class Achievement : IAchievement
@@ -152,10 +116,6 @@ namespace UnityEngine
             public string id { get; set; }
             public double percentCompleted { get; set; }
             public bool completed => percentCompleted >= 100.0;
-            public bool hidden => false;
-            public DateTime lastReportedDate => DateTime.Now;
-
-            public void ReportProgress(Action<bool> callback) => Social.ReportProgress(id, percentCompleted, callback);
         }
     }
 }

@@ -1,15 +1,15 @@
 // Stand-in for UnityEngine.WWW: done at once; file:// URLs are read from disk, anything else fails (no network here).
 using System;
+using System.Collections;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    // Yielded from a coroutine it runs as a nested IEnumerator that is already finished, so the coroutine goes on at once.
+    public class WWW : IEnumerator
     {
         public WWW(string url)
         {
-            this.url = url;
             Uri uri;
             if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile)
             {
@@ -29,13 +29,9 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone => true;
-        public float progress => 1f;
-        public override bool keepWaiting => false;
-        public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
+        public object Current => null;
 
         // A new texture each time, sized from the PNG header.
         public Texture2D texture
@@ -52,15 +48,9 @@ namespace UnityEngine
             }
         }
 
-        public void LoadImageIntoTexture(Texture2D tex)
-        {
-            if (bytes != null && tex is object)
-            {
-                tex.LoadImage(bytes);
-            }
-        }
+        public bool MoveNext() => false;
 
-        public void Dispose()
+        public void Reset()
         {
         }
     }
