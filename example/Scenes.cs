@@ -300,6 +300,7 @@ public static class Scenes
         dog.talkText = Label("DogText", dog.talk.transform, "TAP ME");
         dog.goldSound = Clip("DogGold");
         dog.jumpSound = Clip("DogJump");
+        dog.gameObject.AddComponent<DogAnimation>();
         dog.gameObject.AddComponent<Button>().onClick.AddListener(() =>
         {
             dog.TouchAction(null);
@@ -442,5 +443,14 @@ public static class Scenes
     static AudioClip Clip(string name)
     {
         return AudioClip.Create(name, 4410, 1, 44100, false);
+    }
+}
+
+// The part of the dog's animation that shows it: the talk bubble with "TAP ME" each time it comes out.
+public class DogAnimation : MonoBehaviour
+{
+    void OnEnable()
+    {
+        GetComponent<DogActionEvent>().TextSwitchOn();
     }
 }

@@ -219,6 +219,7 @@ public static class FBGraph
 					}
 					
 					anEntry["score"] = myScore.ToString();
+					info.score = myScore;
 					GameManager.Instance.SetScore(myScore, false);
 				}
 				

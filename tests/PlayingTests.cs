@@ -646,5 +646,8 @@ public class PlayingTests
         Game.Do("tap Dog", "wait 0.5");
         Assert.Equal(11, GameManager.Instance.GetGold());
         Assert.False(Play.IsShown("Dog"));
+
+        Game.Do("wait 185");
+        Assert.Equal("TAP ME", Game.Text("DogText"));
     }
 }

@@ -229,13 +229,16 @@ public class TitleAndSocialTests : PrintCapture
         Assert.False(Game.Find<Button>("Ranking").gameObject.activeSelf);
     }
 
-    [Fact]
-    public void Job28_Ranking_List_Shows_Entries_And_Recycles_Rows()
+    // The player's own row shows the higher of the server score (8,000) and the local best.
+    [Theory]
+    [InlineData(500, "1 P1 8,000")]
+    [InlineData(8500, "1 P1 8,500")]
+    public void Job28_Ranking_List_Shows_Entries_And_Recycles_Rows(int best, string ownRow)
     {
-        Game.Start(d => Facebook(d, true, EightScores()));
+        Game.Start(d => { Facebook(d, true, EightScores()); PlayerPrefs.SetInt("HighScore", best); });
         Game.Do("tap Ranking", "wait 0.5");
 
-        Assert.Equal(new[] { "1 P1 8,000", "2 P2 7,000", "3 P3 6,000", "4 P4 5,000", "5 P5 4,000" }, Rows());
+        Assert.Equal(new[] { ownRow, "2 P2 7,000", "3 P3 6,000", "4 P4 5,000", "5 P5 4,000" }, Rows());
         var pictures = Game.Find<FacebookRankList>().content.GetComponentsInChildren<RawImage>();
         Assert.All(pictures, picture => Assert.NotNull(picture.texture));
 
