@@ -67,7 +67,7 @@ public class RuleTests : PrintCapture
 
         Game.Do("scroll 250");
         Assert.Equal(new[] { "3 P3 6,000", "4 P4 5,000", "5 P5 4,000", "6 P6 3,000", "7 P7 2,000" }, Rows());
-        Assert.Equal(3, top.GetSiblingIndex());
+        Assert.Same(top, list.content.GetChild(3));
         Assert.Equal(-350, top.anchoredPosition.y, 0.01f);
 
         Game.Do("scroll 500");
@@ -75,7 +75,7 @@ public class RuleTests : PrintCapture
 
         Game.Do("scroll -900");
         Assert.Equal(new[] { "1 P1 8,000", "2 P2 7,000", "3 P3 6,000", "4 P4 5,000", "5 P5 4,000" }, Rows());
-        Assert.Equal(0, top.GetSiblingIndex());
+        Assert.Same(top, list.content.GetChild(0));
         Assert.Equal(-50, top.anchoredPosition.y, 0.01f);
     }
 

@@ -16,10 +16,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish,
-        Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        Korean, Unknown
     }
 
     public static class Application
@@ -51,35 +48,9 @@ namespace UnityEngine
             PlayerPrefs.Load();
         }
 
-        // From the current UI culture's two-letter code.
-        public static SystemLanguage systemLanguage
-        {
-            get
-            {
-                CultureInfo culture = CultureInfo.CurrentUICulture;
-                string code = culture.TwoLetterISOLanguageName;
-                if (code == "zh")
-                {
-                    string n = culture.Name;
-                    if (n.Contains("Hant") || n.EndsWith("TW") || n.EndsWith("HK") || n.EndsWith("MO"))
-                    {
-                        return SystemLanguage.ChineseTraditional;
-                    }
-                    return n.Contains("Hans") || n.EndsWith("CN") || n.EndsWith("SG") ? SystemLanguage.ChineseSimplified : SystemLanguage.Chinese;
-                }
-                if (code == "nb" || code == "nn" || code == "no")
-                {
-                    return SystemLanguage.Norwegian;
-                }
-                if (code == "hr" || code == "sr" || code == "bs")
-                {
-                    return SystemLanguage.SerboCroatian;
-                }
-                // The language's English name matches the enum ("ko-KR" -> "Korean (Korea)" -> Korean); others give Unknown.
-                SystemLanguage lang;
-                return Enum.TryParse(culture.EnglishName.Split(' ')[0], out lang) && lang < SystemLanguage.ChineseSimplified ? lang : SystemLanguage.Unknown;
-            }
-        }
+        // From the current UI culture's two-letter code: Korean, or Unknown for every other language.
+        public static SystemLanguage systemLanguage =>
+            CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ko" ? SystemLanguage.Korean : SystemLanguage.Unknown;
 
         public static void OpenURL(string url) => EngineHost.Print("OpenURL " + url);
         public static void Quit() => EngineHost.Print("Quit");

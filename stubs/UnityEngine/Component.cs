@@ -113,11 +113,6 @@ namespace UnityEngine
             {
                 return;
             }
-            if (p is object && (p.destroyed || p == this || p.IsChildOf(this)))
-            {
-                Debug.LogError("Cannot set the parent of " + name + " to itself, one of its children or a destroyed object.");
-                return;
-            }
             Vector3 worldPosition = position;
             if (!ReferenceEquals(p, parent_))
             {
@@ -138,21 +133,8 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t is object; t = t.parent_)
-            {
-                if (ReferenceEquals(t, p))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public Transform GetChild(int index) => children[index];
 
-        public int GetSiblingIndex() => parent_ is null ? RootSiblings().IndexOf(this) : parent_.children.IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
@@ -166,44 +148,6 @@ namespace UnityEngine
             List<Transform> list = parent_.children;
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        private static List<Transform> RootSiblings()
-        {
-            var roots = new List<Transform>();
-            foreach (GameObject g in Runtime.gameObjects)
-            {
-                if (!g.destroyed && g.transform_.parent_ is null)
-                {
-                    roots.Add(g.transform_);
-                }
-            }
-            return roots;
-        }
-
-        // AddComponent<RectTransform>() on a plain object swaps its Transform for a RectTransform.
-        internal void ReplaceWith(Transform replacement)
-        {
-            replacement.m_LocalPosition = m_LocalPosition;
-            replacement.m_LocalScale = m_LocalScale;
-            replacement.parent_ = parent_;
-            if (parent_ is object)
-            {
-                parent_.children[parent_.children.IndexOf(this)] = replacement;
-            }
-            replacement.children.AddRange(children);
-            foreach (Transform c in children)
-            {
-                c.parent_ = replacement;
-            }
-            GameObject go = go_;
-            Runtime.components.Remove(this);
-            go.components.Remove(this);
-            destroyed = true;
-            go.transform_ = replacement;
-            Runtime.Attach(go, replacement);
-            go.components.Remove(replacement);
-            go.components.Insert(0, replacement);
         }
     }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool activeSelf_ = true;
         internal bool dontDestroyOnLoad;
         private string tag_ = "Untagged";
-        private int layer_;
 
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
@@ -23,16 +22,8 @@ namespace UnityEngine
         {
             this.name = name;
             Runtime.gameObjects.Add(this);
-            components = components ?? Type.EmptyTypes;
             transform_ = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Runtime.Attach(this, transform_);
-            foreach (Type t in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(t))
-                {
-                    AddComponent(t);
-                }
-            }
         }
 
         public Transform transform => transform_;
@@ -55,19 +46,7 @@ namespace UnityEngine
 
         public string tag { get => tag_; set => tag_ = string.IsNullOrEmpty(value) ? "Untagged" : value; }
 
-        public int layer
-        {
-            get { return layer_; }
-            set
-            {
-                if (value < 0 || value > 31)
-                {
-                    Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]");
-                    return;
-                }
-                layer_ = value;
-            }
-        }
+        public int layer { get; set; }
 
         public bool CompareTag(string tag) => tag_ == tag;
 
@@ -88,19 +67,6 @@ namespace UnityEngine
             if (destroyed)
             {
                 return null;
-            }
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
-            {
-                Debug.LogError("AddComponent asking for invalid type " + componentType);
-                return null;
-            }
-            if (typeof(Transform).IsAssignableFrom(componentType))
-            {
-                if (componentType == typeof(RectTransform) && !(transform_ is RectTransform))
-                {
-                    transform_.ReplaceWith(new RectTransform());
-                }
-                return transform_;
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Runtime.Attach(this, c);

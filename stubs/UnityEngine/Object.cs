@@ -69,11 +69,6 @@ namespace UnityEngine
             {
                 return;
             }
-            if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
             if (t <= 0f)
             {
                 obj.pendingDestroy = true;

@@ -88,7 +88,6 @@ namespace UnityEngine
         private static int nextId = 1;
         private static long invokeOrder;
         internal static int holdDepth;
-        private static bool inFrame;
         private static string pendingScene;
         internal static Scene activeScene;
 
@@ -596,11 +595,6 @@ namespace UnityEngine
         // Takes effect at the start of the next Frame().
         internal static void RequestScene(string name)
         {
-            if (!scenes.Exists(s => s.Key == name))
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-                return;
-            }
             pendingScene = name;
         }
 
@@ -629,49 +623,37 @@ namespace UnityEngine
 
         internal static void Frame()
         {
-            if (inFrame)
-            {
-                throw new InvalidOperationException("EngineHost.Frame() called from inside a frame.");
-            }
-            inFrame = true;
-            try
-            {
-                frameCount++;
-                deltaTime = EngineHost.FrameTime * timeScale;
-                unscaledTime += EngineHost.FrameTime;
-                time += deltaTime;
+            frameCount++;
+            deltaTime = EngineHost.FrameTime * timeScale;
+            unscaledTime += EngineHost.FrameTime;
+            time += deltaTime;
 
-                if (pendingScene != null)
-                {
-                    string scene = pendingScene;
-                    pendingScene = null;
-                    LoadScene(scene);
-                }
-                Input.BeginFrame();
-                RunStarts();
-                foreach (Component c in components.ToArray())
-                {
-                    if (c is MonoBehaviour mb && mb.messages.Update != null && mb.started && mb.enabledCalled && !mb.destroyed)
-                    {
-                        Call(mb, mb.messages.Update);
-                    }
-                }
-                RunInvokes();
-                ResumeCoroutines(false);
-                foreach (Component c in components.ToArray())
-                {
-                    if (c is MonoBehaviour mb && mb.messages.LateUpdate != null && mb.started && mb.enabledCalled && !mb.destroyed)
-                    {
-                        Call(mb, mb.messages.LateUpdate);
-                    }
-                }
-                ResumeCoroutines(true);
-                RunPendingDestroys();
-            }
-            finally
+            if (pendingScene != null)
             {
-                inFrame = false;
+                string scene = pendingScene;
+                pendingScene = null;
+                LoadScene(scene);
             }
+            Input.BeginFrame();
+            RunStarts();
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour mb && mb.messages.Update != null && mb.started && mb.enabledCalled && !mb.destroyed)
+                {
+                    Call(mb, mb.messages.Update);
+                }
+            }
+            RunInvokes();
+            ResumeCoroutines(false);
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour mb && mb.messages.LateUpdate != null && mb.started && mb.enabledCalled && !mb.destroyed)
+                {
+                    Call(mb, mb.messages.LateUpdate);
+                }
+            }
+            ResumeCoroutines(true);
+            RunPendingDestroys();
         }
 
         // Start before the first Update; repeated while new components appear. A Start that returns
