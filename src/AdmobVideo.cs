@@ -7,6 +7,7 @@ public class AdmobVideo : MonoBehaviour {
 	public bool IsDontDestroy;
 	private RewardBasedVideoAd videoAd;
 	private Action<bool> resultCalback;
+	private bool isRewarded;
 
 	[Header("Admob Setting")]
 	public string adUnitIdIOS  = "YOUR_IOS_REWARDED_AD_UNIT_ID";   //리워드 동영상
@@ -51,6 +52,13 @@ public class AdmobVideo : MonoBehaviour {
 		Debug.Log ("Ready to video ads");
 	}  
 
+	private void OnDestroy() {
+		if (this.videoAd != null) {
+			this.videoAd.OnAdRewarded -= OnAdRewarded;
+			this.videoAd.OnAdClosed -= OnAdClosed;
+		}
+	}
+
 	public void Reload()
 	{
 		var request = new AdRequest.Builder().Build();
@@ -61,6 +69,7 @@ public class AdmobVideo : MonoBehaviour {
 	{
 		// Drops any earlier pending callback; with no loaded ad the caller gets false at once.
 		resultCalback = null;
+		isRewarded = false;
 
 		if (this.videoAd.IsLoaded()) {
 			resultCalback = callback;
@@ -73,16 +82,17 @@ public class AdmobVideo : MonoBehaviour {
 	}
 
 	private void OnAdRewarded(object sender, Reward e) {
+		isRewarded = true;
 	} 
 
 	/// <summary>
-	/// Reports true on any close, whether or not OnAdRewarded ran, clears the callback so it fires
+	/// Reports whether OnAdRewarded ran before the close, clears the callback so it fires
 	/// once, then loads the next ad.
 	/// </summary>
 	private void OnAdClosed(object sender, EventArgs e) {
 
 		if (resultCalback != null) {
-			resultCalback (true);
+			resultCalback (isRewarded);
 			resultCalback = null;
 		}
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -434,8 +435,8 @@ public class BrickManager : MonoBehaviour
     private void RestoreData(BrickData data)
     {
         // Each record's position string is split on a comma and parsed with float.Parse using the
-        // current culture. It must match what GetBackupData writes with string.Format on the same
-        // machine.
+        // invariant culture, as GetBackupData writes it, so a comma decimal separator never
+        // appears.
         if (data != null)
         {
             rowCount = MD5Value.Instance.SetInt("Score", data.rowCount);
@@ -446,7 +447,7 @@ public class BrickManager : MonoBehaviour
                     // Normal brick
                     Brick temp = GetBrick();
                     string[] pos = data.bricks[i].position.Split(',');
-                    temp.transform.position = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), 0);
+                    temp.transform.position = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), 0);
                     // Brick counters are handed out again on restore, so counter state does not
                     // come from the backup.
                     temp.Init(data.bricks[i].etc, data.bricks[i].hp, brickCounter.GetCounter());
@@ -458,7 +459,7 @@ public class BrickManager : MonoBehaviour
                     // Black hole
                     BlackHole temp = GetBlackHole();
                     string[] pos = data.bricks[i].position.Split(',');
-                    temp.transform.position = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), 0);
+                    temp.transform.position = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), 0);
                     temp.Init(data.bricks[i].hp, brickCounter.GetCounter());
                     temp.gameObject.SetActive(true);
                     visibleBlackHole.Add(temp);
@@ -468,7 +469,7 @@ public class BrickManager : MonoBehaviour
                     // Reflect shield
                     ReflectShield temp = GetReflect();
                     string[] pos = data.bricks[i].position.Split(',');
-                    temp.transform.position = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), 0);
+                    temp.transform.position = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), 0);
                     temp.Init(data.bricks[i].hp, brickCounter.GetCounter());
                     temp.gameObject.SetActive(true);
                     visibleReflectShield.Add(temp);
@@ -478,7 +479,7 @@ public class BrickManager : MonoBehaviour
                     // bonus
                     BonusBall temp = GetBonusBall();
                     string[] pos = data.bricks[i].position.Split(',');
-                    temp.transform.position = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), 0);
+                    temp.transform.position = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), 0);
                     temp.Init();
                     temp.gameObject.SetActive(true);
                     visibleBonus.Add(temp);
@@ -518,7 +519,7 @@ public class BrickManager : MonoBehaviour
             temp.type = 0;
             temp.hp = visibleBricks[i].GetHP();
             // Position is stored as world x,y only. z is always restored as 0.
-            temp.position = string.Format("{0},{1}", visibleBricks[i].transform.position.x, visibleBricks[i].transform.position.y);
+            temp.position = string.Format(CultureInfo.InvariantCulture, "{0},{1}", visibleBricks[i].transform.position.x, visibleBricks[i].transform.position.y);
             temp.etc = visibleBricks[i].GetBrickType();
             brickDatas.Add(temp);
          }
@@ -528,7 +529,7 @@ public class BrickManager : MonoBehaviour
             BrickDataInfo temp = new BrickDataInfo();
             temp.type = 1;
             temp.hp = visibleBlackHole[i].GetHP();
-            temp.position = string.Format("{0},{1}", visibleBlackHole[i].transform.position.x, visibleBlackHole[i].transform.position.y);
+            temp.position = string.Format(CultureInfo.InvariantCulture, "{0},{1}", visibleBlackHole[i].transform.position.x, visibleBlackHole[i].transform.position.y);
             // etc is -1 for every type except normal bricks, where it holds the brick type.
             temp.etc = -1;
             brickDatas.Add(temp);
@@ -539,7 +540,7 @@ public class BrickManager : MonoBehaviour
             BrickDataInfo temp = new BrickDataInfo();
             temp.type = 2;
             temp.hp = visibleReflectShield[i].GetHP();
-            temp.position = string.Format("{0},{1}", visibleReflectShield[i].transform.position.x, visibleReflectShield[i].transform.position.y);
+            temp.position = string.Format(CultureInfo.InvariantCulture, "{0},{1}", visibleReflectShield[i].transform.position.x, visibleReflectShield[i].transform.position.y);
             temp.etc = -1;
             brickDatas.Add(temp);
         }
@@ -567,7 +568,7 @@ public class BrickManager : MonoBehaviour
             BrickDataInfo temp = new BrickDataInfo();
             temp.type = 3;
             temp.hp = -1;
-            temp.position = string.Format("{0},{1}", visibleBonus[i].transform.position.x, visibleBonus[i].transform.position.y);
+            temp.position = string.Format(CultureInfo.InvariantCulture, "{0},{1}", visibleBonus[i].transform.position.x, visibleBonus[i].transform.position.y);
             temp.etc = -1;
             brickDatas.Add(temp);
         }
@@ -783,14 +784,14 @@ public class BrickManager : MonoBehaviour
                         {
                             ReflectShield newBlackHole = GetReflect();
                             newBlackHole.transform.position = new Vector3(positionX[i], startHeight, 0);
-                            newBlackHole.Init((rowCount + 1), brickCounter.GetCounter());
+                            newBlackHole.Init((rowCount + 1), null);
                             visibleReflectShield.Add(newBlackHole);
                         }
                         else
                         {
                             BlackHole newBlackHole = GetBlackHole();
                             newBlackHole.transform.position = new Vector3(positionX[i], startHeight, 0);
-                            newBlackHole.Init((rowCount + 1), brickCounter.GetCounter());
+                            newBlackHole.Init((rowCount + 1), null);
                             visibleBlackHole.Add(newBlackHole);
                         }
                     }

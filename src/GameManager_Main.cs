@@ -869,15 +869,15 @@ public class GameManager : MonoBehaviour
             {
                 if (achieve != null && achieve.Length > 0)
                 {
-                    achievementState = new bool[achieve.Length];
+                    achievementState = new bool[6];
                     for (int i = 0; i < achieve.Length; i++)
                     {
                         int aIndex = -1;
                         aIndex = GetAchievement(achieve[i].id);
                         if (aIndex >= 0)
                         {
-                            // achievementState is sized by the number returned, but it is indexed
-                            // by the mapped id. Ids that do not map to an index are ignored.
+                            // achievementState holds the six achievements of the ball table,
+                            // indexed by the mapped id. Ids that do not map to an index are ignored.
                             achievementState[aIndex] = achieve[i].completed;
                         }
                     }

@@ -48,6 +48,7 @@ public class InfiniteScroll : ScrollRect
     {
         isInit = true;
         maxCount = _maxCount;
+        itemList.Clear();
         listData = data;
 
         if (scrollRectTransform == null)

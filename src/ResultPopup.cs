@@ -197,6 +197,7 @@ public class ResultPopup : PopupBase
     image.Apply();
 
     byte[] bytes = image.EncodeToPNG();
+    Destroy(image);
 
     // Each share overwrites the same file.
     string path = Application.persistentDataPath + "/GLShareImage.png";

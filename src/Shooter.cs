@@ -83,9 +83,9 @@ public class Shooter : MonoBehaviour
 
     void Update ()
     {
-        // Input over UI is ignored, and no aiming happens while a shot is in flight until Init
-        // clears isShot.
-        if (CheckTouchUI () || isShot)
+        // Input over UI is ignored, except a release that ends an aim, and no aiming happens while
+        // a shot is in flight until Init clears isShot.
+        if ((CheckTouchUI () && !Input.GetMouseButtonUp (0)) || isShot)
         {
             return;
         }

@@ -174,7 +174,7 @@ public class StageManager : MonoBehaviour
 		else
 		{
 			// ball
-			ballCount = MD5Value.Instance.SetInt("Ball", GameManager.Instance.startRow);
+			ballCount = MD5Value.Instance.SetInt("Ball", GameManager.Instance != null ? GameManager.Instance.startRow : 1);
 		
 			// bricks
 			reviveCount = 0;

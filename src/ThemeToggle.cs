@@ -55,8 +55,6 @@ public class ThemeToggle : MonoBehaviour
 				if (themeIndex != GameManager.Instance.GetThemeIndex())
 				{
 					GameManager.Instance.SetTheme(themeIndex);
-					
-					GameManager.PlayButtonSound();
 				}
 			}
 		}

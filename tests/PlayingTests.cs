@@ -230,7 +230,7 @@ public class StartTests
     [Fact]
     public void Job03_Play_Below_50_Starts_Row1_With_One_Ball()
     {
-        Game.Start(data => PlayerPrefs.SetInt("HighScore", 49));
+        string data = Game.Start(d => PlayerPrefs.SetInt("HighScore", 49));
 
         Game.Do("tap Play", "wait 0.5");
 
@@ -238,6 +238,16 @@ public class StartTests
         Assert.Equal("1", Game.Text("Score"));
         Assert.Equal(1, Play.Balls);
         Assert.All(Play.Board(), item => Assert.Matches("^(1|\\+)@-?\\d+,270$", item));
+
+        // The Game scene on its own, with no GameManager and no save, starts the same way.
+        EngineHost.Reset();
+        GameManager.Instance = null;
+        EngineHost.SetDataPath(Path.Combine(data, "Alone"));
+        Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+        EngineHost.Run(1.0f);
+        Assert.Equal(1, Play.Balls);
+        Assert.Contains(Play.Board(), item => item.StartsWith("1@"));
     }
 
     [Fact]
@@ -378,6 +388,12 @@ public class PlayingTests
         Assert.DoesNotContain(Play.Board(), item => item.StartsWith("H"));
         Assert.Equal(launch, Play.LaunchX);
         Assert.Equal("6", Game.Text("Score"));
+
+        // With no brick counter assigned, the shield row still comes in.
+        Game.Start(data => Play.Save(data, 1, 250, 6, 0, "9@-250,-150"));
+        Game.Find<BrickManager>().brickCounter = null;
+        Play.Turn(90);
+        Assert.Contains(Play.Row(270), item => item.StartsWith("S"));
     }
 
     [Fact]
@@ -418,6 +434,21 @@ public class PlayingTests
         Assert.Equal(launch, Play.LaunchX);
         Assert.Equal(balls, Play.Balls);
         Assert.Equal("2", Game.Text("Score"));
+
+        // A device with a comma decimal separator keeps positions between the whole numbers.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            data = Game.Start(d => Play.Save(d, 1, 250, 4, 0, "7@-150.25,270"));
+            Play.Turn(90);
+            Game.Restart(data);
+            Assert.Contains("7@-150,210", Play.Board());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

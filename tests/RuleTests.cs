@@ -77,6 +77,11 @@ public class RuleTests : PrintCapture
         Assert.Equal(new[] { "1 P1 8,000", "2 P2 7,000", "3 P3 6,000", "4 P4 5,000", "5 P5 4,000" }, Rows());
         Assert.Same(top, list.content.GetChild(0));
         Assert.Equal(-50, top.anchoredPosition.y, 0.01f);
+
+        // Set up again with the same data, the list recycles as before.
+        list.InitItem(GameManager.Instance.Scores.Count, GameManager.Instance.Scores);
+        Game.Do("scroll 500", "scroll -900");
+        Assert.Equal(new[] { "1 P1 8,000", "2 P2 7,000", "3 P3 6,000", "4 P4 5,000", "5 P5 4,000" }, Rows());
     }
 
     [Fact]

@@ -264,6 +264,9 @@ public class TitleAndSocialTests : PrintCapture
     public void Job30_Play_Games_Leaderboard_And_Achievements()
     {
         Game.Start(d => Facebook(d, true, ("1", "Ann", 120)));
+        // A service that returns fewer achievements than the six is read without error.
+        Social.ReportProgress(GameManager.Instance.GetAchievement(3), 100, null);
+        GameManager.Instance.GetAchieveBall();
         Game.Do("tap Leaderboard");
         Printed("[Social] leaderboard LITE.00002.LEADERBOARD01: 120");
 

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         private readonly string className;
 
@@ -17,6 +17,11 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) => Print(methodName, args);
 
         public void CallStatic(string methodName, params object[] args) => Print(methodName, args);
+
+        // No Java handle is held here, so there is nothing to release.
+        public void Dispose()
+        {
+        }
 
         // An AndroidJavaObject result is a stand-in whose calls print too; other types come back as default.
         public T GetStatic<T>(string fieldName)
