@@ -51,7 +51,7 @@ public class BallManager : MonoBehaviour
             }
         }
 
-        currentGameObject = Instantiate(prefabBall) as Ball;
+        currentGameObject = Instantiate(prefabBall);
         currentGameObject.transform.SetParent(transform, true);
         ballObjects.Add(currentGameObject);
         return currentGameObject;

@@ -24,7 +24,7 @@ public class BrickCounter : MonoBehaviour
             }
         }
 
-        currentGameObject = Instantiate(prefabCounter) as Text;
+        currentGameObject = Instantiate(prefabCounter);
         currentGameObject.transform.SetParent(transform, false);
         currentGameObject.gameObject.SetActive(true);
         counterObjects.Add(currentGameObject);

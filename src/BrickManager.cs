@@ -306,7 +306,7 @@ public class BrickManager : MonoBehaviour
 
         // All objects are activated.
         // New and create object.
-        currentGameObject = Instantiate(prefabBrick) as Brick;
+        currentGameObject = Instantiate(prefabBrick);
         // Instances are parented to this manager with world position kept, so the pool stays under
         // one object.
         currentGameObject.transform.SetParent(transform, true);
@@ -331,7 +331,7 @@ public class BrickManager : MonoBehaviour
 
         // All objects are activated.
         // New and create object.
-        currentGameObject = Instantiate(prefabBonus) as BonusBall;
+        currentGameObject = Instantiate(prefabBonus);
         currentGameObject.transform.SetParent(transform, true);
         bonusObjects.Add(currentGameObject);
         return currentGameObject;
@@ -358,7 +358,7 @@ public class BrickManager : MonoBehaviour
 
             // All objects are activated.
             // New and create object.
-            currentGameObject = Instantiate(prefabBonusDummy) as BonusDummy;
+            currentGameObject = Instantiate(prefabBonusDummy);
             currentGameObject.transform.SetParent(transform, true);
             dummyObjects.Add(currentGameObject);
         }
@@ -385,7 +385,7 @@ public class BrickManager : MonoBehaviour
 
             // All objects are activated.
             // New and create object.
-            currentGameObject = Instantiate(prefabBlackHole) as BlackHole;
+            currentGameObject = Instantiate(prefabBlackHole);
             currentGameObject.transform.SetParent(transform, true);
             blackHoleObjects.Add(currentGameObject);
         }
@@ -412,7 +412,7 @@ public class BrickManager : MonoBehaviour
 
             // All objects are activated.
             // New and create object.
-            currentGameObject = Instantiate(prefabReflect) as ReflectShield;
+            currentGameObject = Instantiate(prefabReflect);
             currentGameObject.transform.SetParent(transform, true);
             reflectObjects.Add(currentGameObject);
         }

@@ -566,7 +566,7 @@ public class GameManager : MonoBehaviour
             // The notification delay is given in seconds, so 360 minutes becomes 21600.
             // Notification id 1 is shared with the cancel in SetNotificationState, and a new
             // schedule replaces the old one.
-            Util.SendNotification((int)1, FreeGoldTime * 60, "Add Ball", GetNotificationMessage(), new Color32(255, 68, 68, 255), true, true, true, iconValue);
+            Util.SendNotification(1, FreeGoldTime * 60, "Add Ball", GetNotificationMessage(), new Color32(255, 68, 68, 255), true, true, true, iconValue);
         }
     }
 
@@ -575,7 +575,7 @@ public class GameManager : MonoBehaviour
         isNotification = isOn;
 
         if (!isNotification && !Application.isEditor)
-            Util.CancelNotification((int)1);
+            Util.CancelNotification(1);
 
         PlayerPrefs.SetInt("Notification", isNotification ? 1 : 0);
         PlayerPrefs.Save();

@@ -466,7 +466,7 @@ public class StageManager : MonoBehaviour
 	//--------------------------------------------------------------------------------------------------
 	public int GetRevivePrice()
 	{
-		return revivePrice * (int)Mathf.Pow(2.0f, (float)reviveCount);
+		return revivePrice * (int)Mathf.Pow(2.0f, reviveCount);
 	}
 	//--------------------------------------------------------------------------------------------------
 	public void AddBall()
