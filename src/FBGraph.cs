@@ -107,13 +107,12 @@ public static class FBGraph
 	
 	public static void InviteFriends(string msg)
 	{
-		string title = msg;
 		List<object> filters = new List<object>();
 		// app_non_users limits the request dialog to friends who do not use the app yet.
 		filters.Add("app_non_users");
 		
 		FB.AppRequest(
-			message: title,
+			message: msg,
 			title: "'Add Ball' Invitation",
 			filters: filters,
 			data: "invite",

@@ -450,8 +450,6 @@ public class GameManager : MonoBehaviour
     {
         if (Themes.Count > 1)
         {
-            int index = myShuffle;
-
             // Rebuilds the shuffle table when none exists yet, every entry has been handed out or a
             // reshuffle is forced. The table has Themes.Count - 1 entries, so the last theme is never
             // picked. With 5 themes, indices 0..3 are shuffled, and a rebuild happens once myShuffle
@@ -476,7 +474,7 @@ public class GameManager : MonoBehaviour
             }
 
             // Each call hands out the next entry, so every theme comes once per table.
-            index = myShuffleTable[myShuffle];
+            int index = myShuffleTable[myShuffle];
             myShuffle++;
 
             return Themes[index];
@@ -872,8 +870,7 @@ public class GameManager : MonoBehaviour
                     achievementState = new bool[6];
                     for (int i = 0; i < achieve.Length; i++)
                     {
-                        int aIndex = -1;
-                        aIndex = GetAchievement(achieve[i].id);
+                        int aIndex = GetAchievement(achieve[i].id);
                         if (aIndex >= 0)
                         {
                             // achievementState holds the six achievements of the ball table,

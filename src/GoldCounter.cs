@@ -72,9 +72,7 @@ public class GoldCounter : MonoBehaviour
         float percentage = 0;
         // Duration grows with the change and is clamped: +5 gold takes 0.08s, +50 takes 0.5s, +500
         // or more takes 1s.
-        float time = 1f * Mathf.Clamp((Mathf.Abs(addGold) / 100f), 0.08f, 1);
-
-        var pos = transform.position;
+        float time = Mathf.Clamp((Mathf.Abs(addGold) / 100f), 0.08f, 1);
 
         while (percentage < 1)
         {

@@ -200,9 +200,7 @@ public class MyInfoUI : MonoBehaviour
         float runningTime = 0;
         float percentage = 0;
         // This works like GoldCounter, but the shortest count here is 0.01s.
-        float time = 1f * Mathf.Clamp((Mathf.Abs(addGold) / 100f), 0.01f, 1);
-
-        var pos = transform.position;
+        float time = Mathf.Clamp((Mathf.Abs(addGold) / 100f), 0.01f, 1);
 
         while (percentage < 1)
         {

@@ -99,7 +99,6 @@ public class SettingPopup : PopupBase
     {
         if (GameManager.Instance != null)
         {
-            bool login = GameManager.Instance.IsLogin ();
             if (titleManager != null)
             {
                 titleManager.FacebookLogout ();

@@ -27,8 +27,7 @@ public class ThemeButton : MonoBehaviour
 			// the theme changes.
 			GameManager.Instance.actionUpdateTheme += this.UpdateTheme;
 
-			int i = GameManager.Instance.GetThemeIndex();
-			UpdateTheme(i);
+			UpdateTheme(GameManager.Instance.GetThemeIndex());
 		}
 	}
 	//--------------------------------------------------------------------------------------------------
