@@ -852,7 +852,7 @@ public class GameManager : MonoBehaviour
             // When this runs in the editor or the user is not signed in, progress is only logged.
             // The table matches the one in SetAchieveBallAsync.
             int[] ballTable = { 20, 50, 100, 200, 500, 1000 }; //OB용
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < ballTable.Length; i++)
             {
                 Debug.Log(string.Format("Achievement {0} : {1}%", i + 1, ((float)ball / ballTable[i] * 100)));
             }
@@ -890,7 +890,7 @@ public class GameManager : MonoBehaviour
 
         //OB, GP용 
         int[] ballTable = { 20, 50, 100, 200, 500, 1000 };
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < ballTable.Length; i++)
         {
             bool isProcess = false;
             //ID값 다시가져오기

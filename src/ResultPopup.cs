@@ -209,7 +209,7 @@ public class ResultPopup : PopupBase
     }
     else
     {
-      GLink.sharedInstance().executeArticlePostWithImage(1, "스크린샷!!",  "제 점수는요~", path);
+      GLink.sharedInstance().executeArticlePostWithImage(GLink.NaverShareImageSelectType.IMAGE_SELECT_CAPTURE, "스크린샷!!",  "제 점수는요~", path);
     }
 
     isShare = false;
