@@ -40,12 +40,12 @@ public class BrickDataInfo
 
 public class StageManager : MonoBehaviour
 {
-	[HeaderAttribute("Managers")]
+	[Header("Managers")]
 	public BrickManager brickManager;
 	public BallManager ballManager;
 	public Shooter shooter;
 
-	[HeaderAttribute("UI Setting")]
+	[Header("UI Setting")]
 	public ResultPopup resultPopup;
 	public RatePopup ratePopup;
 	public GameObject speedButton;
@@ -55,8 +55,8 @@ public class StageManager : MonoBehaviour
 
 	public Tween sceneOpenCover = null;
 
-	[HeaderAttribute("Speed Setting")]
-	[RangeAttribute(1.0f, 2.0f)]
+	[Header("Speed Setting")]
+	[Range(1.0f, 2.0f)]
 	public float maxSpeed = 1.5f;
 
 	private int ballCount = 1;
@@ -115,11 +115,11 @@ public class StageManager : MonoBehaviour
 		backupData = null;
 		if (File.Exists(path))
 		{
-			byte[] b = File.ReadAllBytes(path);
-			string s = Encoding.Unicode.GetString(b);
-			if (!string.IsNullOrEmpty(s))
+			byte[] bytes = File.ReadAllBytes(path);
+			string json = Encoding.Unicode.GetString(bytes);
+			if (!string.IsNullOrEmpty(json))
 			{				
-				backupData = LitJson.JsonMapper.ToObject<BackupData>(s);
+				backupData = LitJson.JsonMapper.ToObject<BackupData>(json);
 			}
 		}
 
@@ -225,11 +225,11 @@ public class StageManager : MonoBehaviour
 		backupData.reviveCount = reviveCount;
 		backupData.isReviveAds = isReviveAds;
 		
-		string s = LitJson.JsonMapper.ToJson(backupData);
-		if (!string.IsNullOrEmpty(s))
+		string json = LitJson.JsonMapper.ToJson(backupData);
+		if (!string.IsNullOrEmpty(json))
 		{		
-			byte[] b = System.Text.Encoding.Unicode.GetBytes(s);
-			File.WriteAllBytes(path, b);
+			byte[] bytes = System.Text.Encoding.Unicode.GetBytes(json);
+			File.WriteAllBytes(path, bytes);
 		}
 	}
 	//--------------------------------------------------------------------------------------------------
