@@ -467,9 +467,9 @@ public class GameManager : MonoBehaviour
                     // Every slot is swapped with a random slot anywhere in the table. This
                     // permutes the theme order in place, so each index still appears exactly once.
                     int rand = UnityEngine.Random.Range(0, myShuffleTable.Length);
-                    int num = myShuffleTable[i];
+                    int temp = myShuffleTable[i];
                     myShuffleTable[i] = myShuffleTable[rand];
-                    myShuffleTable[rand] = num;
+                    myShuffleTable[rand] = temp;
                 }
             }
 
@@ -508,12 +508,12 @@ public class GameManager : MonoBehaviour
     public void SetFreeTime()
     {
         // FreeGoldTime is in minutes. The default of 360 gives a 6-hour wait.
-        var remainTime = UnbiasedTime.Instance.Now().AddMinutes(FreeGoldTime);
+        var readyTime = UnbiasedTime.Instance.Now().AddMinutes(FreeGoldTime);
 
-        myFreeGold = remainTime.ToString();
+        myFreeGold = readyTime.ToString();
 
         if (isNotification)
-            SetNotification(remainTime);
+            SetNotification(readyTime);
 
         PlayerPrefs.SetString("FreeGold", myFreeGold);
         PlayerPrefs.Save();
@@ -530,10 +530,10 @@ public class GameManager : MonoBehaviour
 
         // myFreeGold holds the time when the next free gift becomes available. It is written with
         // DateTime.ToString and read back with DateTime.Parse under the same culture.
-        var currentTime = DateTime.Parse(myFreeGold);
-        var remainTime = UnbiasedTime.Instance.Now();
+        var readyTime = DateTime.Parse(myFreeGold);
+        var now = UnbiasedTime.Instance.Now();
 
-        var diff = TimeSpan.FromTicks(currentTime.Ticks - remainTime.Ticks);
+        var diff = TimeSpan.FromTicks(readyTime.Ticks - now.Ticks);
 
         // Hours does not include whole days. Once the gift is ready the difference is negative, so
         // every part prints negative. With FreeGoldTime = 360, the full wait shows as "6:00.00".
@@ -544,11 +544,11 @@ public class GameManager : MonoBehaviour
     {
         if (string.IsNullOrEmpty(myFreeGold)) return false;
 
-        var currentTime = DateTime.Parse(myFreeGold);
-        var remainTime = UnbiasedTime.Instance.Now();
+        var readyTime = DateTime.Parse(myFreeGold);
+        var now = UnbiasedTime.Instance.Now();
 
         // The gift is available once the stored time is now or in the past.
-        return currentTime.Ticks - remainTime.Ticks <= 0;
+        return readyTime.Ticks - now.Ticks <= 0;
     }
 
     void SetNotification(DateTime date)
@@ -665,21 +665,21 @@ public class GameManager : MonoBehaviour
             var parseValue = saveValue.Split(',');
             // "AdTime" holds "time,count". The time is the moment of the last reset or the last
             // watched video, and the count is the number of videos still allowed for that day.
-            var currentTime = DateTime.Parse(parseValue[0]);
+            var savedTime = DateTime.Parse(parseValue[0]);
 
             // The day ends at the next midnight after the stored time. A value saved at 15:00
             // resets at 00:00 the following day, whatever hour it was saved.
-            var serverStart = currentTime.Date;
-            var serverEnd = serverStart.AddDays(1);
+            var dayStart = savedTime.Date;
+            var dayEnd = dayStart.AddDays(1);
 
-            var remainTime = UnbiasedTime.Instance.Now();
+            var now = UnbiasedTime.Instance.Now();
 
-            if (serverEnd.Ticks - remainTime.Ticks <= 0)
+            if (dayEnd.Ticks - now.Ticks <= 0)
             {
                 myRewardVideo = RewardAdCount;
                 // Resetting also stamps the current time, so the next window runs until the
                 // midnight after now.
-                PlayerPrefs.SetString("AdTime", string.Format("{0},{1}", remainTime.ToString(), myRewardVideo));
+                PlayerPrefs.SetString("AdTime", string.Format("{0},{1}", now.ToString(), myRewardVideo));
                 PlayerPrefs.Save();
             }
             else
@@ -690,8 +690,8 @@ public class GameManager : MonoBehaviour
         else
         {
             myRewardVideo = RewardAdCount;
-            var remainTime = UnbiasedTime.Instance.Now();
-            PlayerPrefs.SetString("AdTime", string.Format("{0},{1}", remainTime.ToString(), myRewardVideo));
+            var now = UnbiasedTime.Instance.Now();
+            PlayerPrefs.SetString("AdTime", string.Format("{0},{1}", now.ToString(), myRewardVideo));
             PlayerPrefs.Save();
         }
 
@@ -705,14 +705,14 @@ public class GameManager : MonoBehaviour
         if (!string.IsNullOrEmpty(saveValue))
         {
             var parseValue = saveValue.Split(',');
-            var currentTime = DateTime.Parse(parseValue[0]);
+            var savedTime = DateTime.Parse(parseValue[0]);
 
-            var remainTime = UnbiasedTime.Instance.Now();
+            var now = UnbiasedTime.Instance.Now();
 
-            var serverStart = currentTime.Date;
-            var serverEnd = serverStart.AddDays(1);
+            var dayStart = savedTime.Date;
+            var dayEnd = dayStart.AddDays(1);
 
-            TimeSpan diff = TimeSpan.FromTicks(serverEnd.Ticks - remainTime.Ticks);
+            TimeSpan diff = TimeSpan.FromTicks(dayEnd.Ticks - now.Ticks);
 
             return string.Format("{0}:{1:00}.<size=24>{2:00}</size>", diff.Hours, diff.Minutes, diff.Seconds);
         }
@@ -981,11 +981,11 @@ public class GameManager : MonoBehaviour
     #endregion
 
     #region Load Method
-    public void MoveGame(int Row = 0)
+    public void MoveGame(int row = 0)
     {
         // startRow is read by the Game scene after it loads, so it must be set before LoadScene is
         // called.
-        startRow = Row;
+        startRow = row;
         SceneManager.LoadScene("Game");
     }
 
