@@ -108,14 +108,14 @@ public class BrickManager : MonoBehaviour
     public float brickWidth = 100.0f;
     public float brickHeight = 60.0f;
 
-    // [ col ]
+    // [ rows ]
     // The height count of the cell.
-    // [ row ]
+    // [ columns ]
     // Width count of the cell.
     // Automatically calculated on the Init method.
     // Getter
-    private int row = 1;
-    private int col = 1;
+    private int columns = 1;
+    private int rows = 1;
 
     // [ startHeight ]
     // Value for the start position of Brick objects.
@@ -223,12 +223,11 @@ public class BrickManager : MonoBehaviour
     public void Init(int startRow, BrickData backupData = null)
     {
         // Width / Height calc
-        row = (int)(width / brickWidth);
-        // The names are swapped against the usual meaning: row holds the column count (600 / 100 =
-        // 6) and col holds the row count (720 / 60 = 12). Both truncate, so any leftover width or
-        // height is simply not used.
-        col = (int)(height / brickHeight);
-        positionX = new float[row];
+        columns = (int)(width / brickWidth);
+        // 600 / 100 gives 6 columns and 720 / 60 gives 12 rows. Both truncate, so any leftover
+        // width or height is simply not used.
+        rows = (int)(height / brickHeight);
+        positionX = new float[columns];
         for (int i = 0; i < positionX.Length; i++)
         {
             // Local x of each column centre, counted from the left edge. With width 600 and brick
@@ -625,9 +624,9 @@ public class BrickManager : MonoBehaviour
 
         // Swaps every slot with a random one so the new row uses shuffled columns. The shuffle
         // persists between rows because the array is reused.
-        for (int i = 0; i < row; i ++)
+        for (int i = 0; i < columns; i ++)
         {
-            int rand = Random.Range(0, row);
+            int rand = Random.Range(0, columns);
             float temp = positionX[i];
             positionX[i] = positionX[rand];
             positionX[rand] = temp;
@@ -682,7 +681,7 @@ public class BrickManager : MonoBehaviour
         }
         else
         {
-            // Rows 161 to 199 get 4 or 5. This must stay below row (6 by default), because the
+            // Rows 161 to 199 get 4 or 5. This must stay below columns (6 by default), because the
             // bonus ball uses positionX[createCount].
             createCount = Random.Range(0, 2) + 4;
         }
@@ -1272,9 +1271,9 @@ public class BrickManager : MonoBehaviour
     public void OnDrawGizmos()
     {
         // Recalculates the grid in the editor so changes made in the inspector show up. This also
-        // overwrites the runtime values of row and col.
-        row = (int)(width / brickWidth);
-        col = (int)(height / brickHeight);
+        // overwrites the runtime values of columns and rows.
+        columns = (int)(width / brickWidth);
+        rows = (int)(height / brickHeight);
         float left = transform.position.x - width / 2;
         float right = transform.position.x + width / 2;
         float up = transform.position.y + height / 2;
@@ -1284,12 +1283,12 @@ public class BrickManager : MonoBehaviour
         Gizmos.DrawLine(new Vector3(left, down, transform.position.z), new Vector3(right, down, transform.position.z));
         Gizmos.DrawLine(new Vector3(left, up, transform.position.z), new Vector3(left, down, transform.position.z));
         Gizmos.DrawLine(new Vector3(right, up, transform.position.z), new Vector3(right, down, transform.position.z));
-        for (int i = 1; i < col; i++)
+        for (int i = 1; i < rows; i++)
         {
             Gizmos.DrawLine(new Vector3(left, up - (brickHeight * i), transform.position.z), new Vector3(right, up - (brickHeight * i), transform.position.z));
             // Vertical lines are redrawn once for each horizontal line. The result is the same,
             // just with repeated draws.
-            for (int j = 1; j < row; j++)
+            for (int j = 1; j < columns; j++)
             {
                 Gizmos.DrawLine(new Vector3(left + (brickWidth * j), up, transform.position.z), new Vector3(left + (brickWidth * j), down, transform.position.z));
             }
