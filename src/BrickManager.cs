@@ -238,7 +238,7 @@ public class BrickManager : MonoBehaviour
         // Calculate a initial values
         startHeight = (height / 2.0f - brickHeight / 2.0f);
         
-        // Eater Mode backup data
+        // Backup data
         if (backupData != null)
         {
             // A restored round takes its row count from the backup instead of from startRow.
@@ -252,7 +252,7 @@ public class BrickManager : MonoBehaviour
         }
         else
         {
-            rowCount = MD5Value.Instance.SetInt("Score", 0); ;
+            rowCount = MD5Value.Instance.SetInt("Score", 0);
         }
 
         // Cleared after any restore, so a round restored mid all-clear never begins with a row of
@@ -735,11 +735,11 @@ public class BrickManager : MonoBehaviour
                     {
                         if (blackHoleFlag == 0)
                         {
-                            ReflectShield newBlackHole = GetReflect();
-                            newBlackHole.transform.position = new Vector3(positionX[i], startHeight, 0);
+                            ReflectShield newReflect = GetReflect();
+                            newReflect.transform.position = new Vector3(positionX[i], startHeight, 0);
                             // A shield gets double HP. On row 14 that is 28.
-                            newBlackHole.Init((rowCount + 1) * 2, brickCounter.GetCounter());
-                            visibleReflectShield.Add(newBlackHole);
+                            newReflect.Init((rowCount + 1) * 2, brickCounter.GetCounter());
+                            visibleReflectShield.Add(newReflect);
                         }
                         else
                         {
@@ -781,10 +781,10 @@ public class BrickManager : MonoBehaviour
                     {
                         if (blackHoleFlag == 0)
                         {
-                            ReflectShield newBlackHole = GetReflect();
-                            newBlackHole.transform.position = new Vector3(positionX[i], startHeight, 0);
-                            newBlackHole.Init((rowCount + 1), null);
-                            visibleReflectShield.Add(newBlackHole);
+                            ReflectShield newReflect = GetReflect();
+                            newReflect.transform.position = new Vector3(positionX[i], startHeight, 0);
+                            newReflect.Init((rowCount + 1), null);
+                            visibleReflectShield.Add(newReflect);
                         }
                         else
                         {
