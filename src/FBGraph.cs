@@ -170,10 +170,10 @@ public static class FBGraph
 			Debug.Log(result.RawResult);
 			
 			var scoresList = new List<object> ();
-			object scoresh;
+			object scoresObj;
 			// A response without data leaves an empty list, which then replaces the stored scores.
-			if (result.ResultDictionary.TryGetValue ("data", out scoresh)) {
-				scoresList = (List<object>)scoresh;
+			if (result.ResultDictionary.TryGetValue ("data", out scoresObj)) {
+				scoresList = (List<object>)scoresObj;
 			}
 			
 			HandleScoresData(scoresList);

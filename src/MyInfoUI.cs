@@ -107,35 +107,35 @@ public class MyInfoUI : MonoBehaviour
 
             if (textRank != null)
             {
-                string fbToken = FBLogin.GetID();
-                if (!string.IsNullOrEmpty(fbToken))
+                string userId = FBLogin.GetID();
+                if (!string.IsNullOrEmpty(userId))
                 {
                     // The rank is the 1-based position of this id in GameManager.Instance.Scores.
                     // If the id is not found, the rank text is left as it was.
-                    int rank = GameManager.Instance.Scores.FindIndex(a => a.id.Equals(fbToken));
+                    int rank = GameManager.Instance.Scores.FindIndex(a => a.id.Equals(userId));
 
                     Debug.Log("Update Rank => " + (rank + 1));
                     if (rank >= 0)
                     {
                         // Ranks 11 to 13 of each hundred take "th", so 112 becomes "112th", 21
                         // becomes "21st" and 102 becomes "102nd".
-                        int tenMod = (rank + 1) % 100;
-                        int twoMod = tenMod % 10;
+                        int lastTwoDigits = (rank + 1) % 100;
+                        int lastDigit = lastTwoDigits % 10;
                         string post = string.Empty;
 
-                        if (tenMod > 10 && tenMod <= 13)
+                        if (lastTwoDigits > 10 && lastTwoDigits <= 13)
                         {
                             post = "th";
                         }
-                        else if (twoMod == 1)
+                        else if (lastDigit == 1)
                         {
                             post = "st";
                         }
-                        else if (twoMod == 2)
+                        else if (lastDigit == 2)
                         {
                             post = "nd";
                         }
-                        else if (twoMod == 3)
+                        else if (lastDigit == 3)
                         {
                             post = "rd";
                         }
