@@ -155,15 +155,15 @@ public class InfiniteScroll : ScrollRect
             InfiniteScrollItem item = itemList[0]; //제일 위의 아이템을 가져옴.                
             // The view is removed first, so the last entry read next is the remaining bottom view.
             itemList.Remove(item);// 리스트에 삭제
-            RectTransform itemReact = item.GetComponent<RectTransform>();
-            RectTransform lastReact = itemList[itemList.Count - 1].GetComponent<RectTransform>();
+            RectTransform itemRect = item.GetComponent<RectTransform>();
+            RectTransform lastRect = itemList[itemList.Count - 1].GetComponent<RectTransform>();
 
-            if (itemReact != null)
+            if (itemRect != null)
             {
                 // itemList must stay in top-to-bottom order. The sibling order is kept the same
                 // way.
-                itemReact.anchoredPosition = (Vector2.up * (lastReact.anchoredPosition.y - itemHeight));
-                itemReact.SetAsLastSibling();
+                itemRect.anchoredPosition = (Vector2.up * (lastRect.anchoredPosition.y - itemHeight));
+                itemRect.SetAsLastSibling();
             }
 
             //마지막 인덱스에 새로운 데이터를 적용 시켜줌.
@@ -178,13 +178,13 @@ public class InfiniteScroll : ScrollRect
             //위로 스크롤 이동시 
             InfiniteScrollItem item = itemList[itemList.Count - 1]; //제일 아래쪽 아이템을 가져옴                
             itemList.Remove(item);//리스트에서 삭제
-            RectTransform itemReact = item.GetComponent<RectTransform>();
-            RectTransform firstReact = itemList[0].GetComponent<RectTransform>();
+            RectTransform itemRect = item.GetComponent<RectTransform>();
+            RectTransform firstRect = itemList[0].GetComponent<RectTransform>();
 
-            if (itemReact != null)
+            if (itemRect != null)
             {
-                itemReact.anchoredPosition = (Vector2.up * (firstReact.anchoredPosition.y + itemHeight));//위로 스크롤 이동시 가져옴 아이템의 포시션
-                itemReact.SetAsFirstSibling();
+                itemRect.anchoredPosition = (Vector2.up * (firstRect.anchoredPosition.y + itemHeight));//위로 스크롤 이동시 가져옴 아이템의 포시션
+                itemRect.SetAsFirstSibling();
             }
 
             //위로 이동하는 것이기 때문에 가장 앞쪽 인덱스에 데이터를 적용시킴.
@@ -224,12 +224,12 @@ public class InfiniteScroll : ScrollRect
                 rectTrans.anchoredPosition = (Vector2.down * itemHeight * 0.5f + Vector2.down * i * itemHeight);
             }
         }
-        Vector2 size = content.anchoredPosition;
+        Vector2 position = content.anchoredPosition;
 
         if (moveCount > 0 || moveCount < 0)
         {
-            size.y = size.y - moveCount * itemHeight;
-            content.anchoredPosition = size;
+            position.y = position.y - moveCount * itemHeight;
+            content.anchoredPosition = position;
 
             return true;
         }
