@@ -388,18 +388,18 @@ public class Shooter : MonoBehaviour
         {
             // The hit centre is rebuilt from the distance because hit.point lies on the collider's
             // surface.
-            Vector2 dist = origin + Direction * hit.distance;
+            Vector2 end = origin + Direction * hit.distance;
 
             if (mark != null)
             {
-                mark.transform.position = dist;
+                mark.transform.position = end;
                 mark.SetActive (true);
             }
 
             if (guideLine != null)
             {
                 guideLine.enabled = true;
-                guideLine.SetPositions (new Vector3[2] { origin, dist });
+                guideLine.SetPositions (new Vector3[2] { origin, end });
 
                 if (isLineAnimation)
                 {
@@ -427,7 +427,7 @@ public class Shooter : MonoBehaviour
                         Vector2 subDirection = Vector2.Reflect (Direction, hit.normal);
                         // Starting one unit along the reflected direction keeps the cast from
                         // hitting the same wall at distance zero.
-                        RaycastHit2D subHit = Physics2D.CircleCast (dist + subDirection,
+                        RaycastHit2D subHit = Physics2D.CircleCast (end + subDirection,
                                                                     ballRadius,
                                                                     subDirection,
                                                                     guideDistance,
@@ -437,10 +437,10 @@ public class Shooter : MonoBehaviour
                         {
                             // Only a quarter of the bounce path is drawn, a short hint rather than
                             // the full trajectory.
-                            Vector2 subDist = dist + subDirection + subDirection * subHit.distance / 4;
+                            Vector2 subEnd = end + subDirection + subDirection * subHit.distance / 4;
 
                             subGuideLine.enabled = true;
-                            subGuideLine.SetPositions (new Vector3[2] { dist, subDist });
+                            subGuideLine.SetPositions (new Vector3[2] { end, subEnd });
 
                             if (isLineAnimation)
                             {

@@ -281,15 +281,15 @@ public class TitleManager : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			string appUrl = "000000000";
+			string artistId = "000000000";
 
 			if (iOSVersion >= 7.0f)
 			{
-				Application.OpenURL(string.Format("itms-apps://itunes.apple.com/artist/id{0}", appUrl));
+				Application.OpenURL(string.Format("itms-apps://itunes.apple.com/artist/id{0}", artistId));
 			}
 			else
 			{
-				Application.OpenURL(string.Format("itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewArtist?id={0}", appUrl));
+				Application.OpenURL(string.Format("itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewArtist?id={0}", artistId));
 			}
 		}
 		else
