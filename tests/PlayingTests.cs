@@ -162,7 +162,7 @@ public static class Play
 public class StartTests
 {
     [Fact]
-    public void Job01_Start_Loads_Settings_And_Opens_Title_Or_Resumes()
+    public void Start_Loads_Settings_And_Opens_Title_Or_Resumes()
     {
         string data = Game.Start(data =>
         {
@@ -197,7 +197,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job02_Title_Shows_Player_And_Every_Fifth_Play_An_Ad()
+    public void Title_Shows_Player_And_Every_Fifth_Play_An_Ad()
     {
         Game.Start(data =>
         {
@@ -228,7 +228,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job03_Play_Below_50_Starts_Row1_With_One_Ball()
+    public void Play_Below_50_Starts_Row1_With_One_Ball()
     {
         string data = Game.Start(d => PlayerPrefs.SetInt("HighScore", 49));
 
@@ -251,7 +251,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job04_Jump_Start_Spends_Gold_Or_Opens_The_Store()
+    public void Jump_Start_Spends_Gold_Or_Opens_The_Store()
     {
         Game.Start(data =>
         {
@@ -286,7 +286,7 @@ public class StartTests
 public class PlayingTests
 {
     [Fact]
-    public void Job05_Aim_Cancel_And_Shoot()
+    public void Aim_Cancel_And_Shoot()
     {
         Game.Start(data => Play.Save(data, 3, 50, 4, 0, "2@50,30", "5@50,150", "7@-250,270"));
         var shooter = Game.Find<Shooter>();
@@ -322,7 +322,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job06_Bonus_Ball_Adds_A_Ball_And_Its_Dummy_Is_Picked_Up()
+    public void Bonus_Ball_Adds_A_Ball_And_Its_Dummy_Is_Picked_Up()
     {
         Game.Start(data => Play.Save(data, 1, 50, 4, 0, "+@50,90", "7@-250,270"));
 
@@ -340,7 +340,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job07_Turn_End_Moves_The_Launch_Point_And_Brings_A_Row()
+    public void Turn_End_Moves_The_Launch_Point_And_Brings_A_Row()
     {
         Game.Start(data => Play.Save(data, 2, -250, 3, 0, "5@-250,270", "1@250,150"));
 
@@ -359,7 +359,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job08_Gold_Bricks_Pay_And_The_Bomb_Breaks_Its_Neighbours()
+    public void Gold_Bricks_Pay_And_The_Bomb_Breaks_Its_Neighbours()
     {
         Game.Start(data =>
         {
@@ -374,7 +374,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job09_Shield_Sends_Balls_Back_And_Black_Hole_Swallows_Them()
+    public void Shield_Sends_Balls_Back_And_Black_Hole_Swallows_Them()
     {
         Game.Start(data => Play.Save(data, 2, 50, 4, 0, "S9@50,90", "H2@-150,90", "7@-250,270"));
 
@@ -397,7 +397,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job10_Speed_Button_Shows_During_A_Shot_And_Resets_Each_Turn()
+    public void Speed_Button_Shows_During_A_Shot_And_Resets_Each_Turn()
     {
         Game.Start(data => Play.Save(data, 1, 250, 4, 0, "7@-250,150"));
         Assert.False(Play.IsShown("Speed"));
@@ -418,7 +418,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job11_A_Game_Is_Saved_After_Each_Turn_And_Resumed()
+    public void A_Game_Is_Saved_After_Each_Turn_And_Resumed()
     {
         string data = Game.Start();
         Game.Do("tap Play", "wait 0.5");
@@ -452,7 +452,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job12_Game_Over_Saves_Posts_And_Shows_The_Result()
+    public void Game_Over_Saves_Posts_And_Shows_The_Result()
     {
         string data = Game.Start(data =>
         {
@@ -479,7 +479,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job13_Revive_With_Gold_Or_Open_The_Store()
+    public void Revive_With_Gold_Or_Open_The_Store()
     {
         string data = Game.Start(data =>
         {
@@ -505,7 +505,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job14_Revive_Once_With_A_Video_Ad()
+    public void Revive_Once_With_A_Video_Ad()
     {
         string data = Game.Start(data =>
         {
@@ -535,7 +535,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job15_Restart_From_The_Result_Or_Pause_Popup()
+    public void Restart_From_The_Result_Or_Pause_Popup()
     {
         string data = Game.Start(data => Play.SaveNearEnd(data, 4, 20));
         Play.Turn(90);
@@ -561,7 +561,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job16_Back_To_Title_From_The_Result_Or_Pause_Popup()
+    public void Back_To_Title_From_The_Result_Or_Pause_Popup()
     {
         string data = Game.Start(data => Play.SaveNearEnd(data, 1, 20));
         string backup = Path.Combine(data, "Backup.dat");
@@ -579,7 +579,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job17_Pause_Popup_Mutes_And_Unmutes()
+    public void Pause_Popup_Mutes_And_Unmutes()
     {
         Game.Start(data => Play.Save(data, 1, 250, 4, 0, "7@-250,150"));
 
@@ -603,7 +603,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job18_Rate_Popup_Later_Asks_Again_And_Rate_Opens_The_Store()
+    public void Rate_Popup_Later_Asks_Again_And_Rate_Opens_The_Store()
     {
         string data = Game.Start(data => Play.SaveNearEnd(data, 1, 99));
         Play.Turn(90);
@@ -631,7 +631,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job19_Screenshot_Is_Written_And_Shared()
+    public void Screenshot_Is_Written_And_Shared()
     {
         string data = Game.Start(data => Play.SaveNearEnd(data, 1, 20));
         string image = Path.Combine(data, "GLShareImage.png");
@@ -661,7 +661,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void Job20_The_Dog_Comes_After_Three_Minutes_And_Gives_Gold()
+    public void The_Dog_Comes_After_Three_Minutes_And_Gives_Gold()
     {
         Game.Start(data =>
         {

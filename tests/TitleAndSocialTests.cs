@@ -97,7 +97,7 @@ public abstract class PrintCapture : IDisposable
 public class TitleAndSocialTests : PrintCapture
 {
     [Fact]
-    public void Job21_Free_Gold_Every_Six_Hours()
+    public void Free_Gold_Every_Six_Hours()
     {
         Game.Start();
         Game.Do("tap FreeGold", "wait 1.5");
@@ -112,7 +112,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job22_Reward_Video_Fifty_Gold_Ten_A_Day()
+    public void Reward_Video_Fifty_Gold_Ten_A_Day()
     {
         Game.Start(d => PlayerPrefs.SetString("AdTime", DateTime.Now + ",2"));
         Assert.Equal("2", Game.Text("RewardCount"));
@@ -132,7 +132,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job23_Gold_Counters_Count_To_The_New_Value()
+    public void Gold_Counters_Count_To_The_New_Value()
     {
         Game.Start(d => PlayerPrefs.SetInt("Gold", 950));
         Assert.Equal("950", Game.Text("Gold"));
@@ -148,7 +148,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job24_Settings_Sound_Notifications_Logout()
+    public void Settings_Sound_Notifications_Logout()
     {
         Game.Start(d => Facebook(d, true));
         Game.Do("tap Settings");
@@ -174,7 +174,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job25_Theme_Toggle_Selects_Saves_And_Dresses_The_Game()
+    public void Theme_Toggle_Selects_Saves_And_Dresses_The_Game()
     {
         Game.Start();
         Game.Do("tap Theme", "tap Theme2", "tap CloseTheme");
@@ -194,7 +194,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job26_Back_Key_Closes_The_Popup_Else_Opens_Exit()
+    public void Back_Key_Closes_The_Popup_Else_Opens_Exit()
     {
         Game.Start();
         Game.Do("tap Settings", "back");
@@ -208,7 +208,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job27_Facebook_Login_Then_Logout()
+    public void Facebook_Login_Then_Logout()
     {
         Game.Start(d => Facebook(d, false, ("2", "Bob", 300), ("1", "Ann", 150), ("3", "Cy", 100)));
         Assert.Equal("Alone", Game.Text("Rank"));
@@ -233,7 +233,7 @@ public class TitleAndSocialTests : PrintCapture
     [Theory]
     [InlineData(500, "1 P1 8,000")]
     [InlineData(8500, "1 P1 8,500")]
-    public void Job28_Ranking_List_Shows_Entries_And_Recycles_Rows(int best, string ownRow)
+    public void Ranking_List_Shows_Entries_And_Recycles_Rows(int best, string ownRow)
     {
         Game.Start(d => { Facebook(d, true, EightScores()); PlayerPrefs.SetInt("HighScore", best); });
         Game.Do("tap Ranking", "wait 0.5");
@@ -247,7 +247,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job29_Invite_Share_And_Delete_Scores()
+    public void Invite_Share_And_Delete_Scores()
     {
         string data = Game.Start(d => Facebook(d, true, ("1", "Ann", 150), ("2", "Bob", 300), ("3", "Cy", 100)));
         Game.Do("tap Ranking", "tap Invite", "tap ShareApp");
@@ -261,7 +261,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job30_Play_Games_Leaderboard_And_Achievements()
+    public void Play_Games_Leaderboard_And_Achievements()
     {
         Game.Start(d => Facebook(d, true, ("1", "Ann", 120)));
         // A service that returns fewer achievements than the six is read without error.
@@ -283,7 +283,7 @@ public class TitleAndSocialTests : PrintCapture
     [InlineData("cs-CZ", "Můžeš si vyzvednout dárek!")]
     [InlineData("da-DK", "Din gave er klar!")]
     [InlineData("el-GR", "Το δώρο σου είναι έτοιμο!")]
-    public void Job31_Notification_Text_In_The_Device_Language(string culture, string message)
+    public void Notification_Text_In_The_Device_Language(string culture, string message)
     {
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         Game.Start();
@@ -292,7 +292,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job32_Camera_Letterboxes_And_Refits_On_Turning()
+    public void Camera_Letterboxes_And_Refits_On_Turning()
     {
         Game.Start();
         Game.Do("screen 1080 2400", "tap Play", "wait 1");
@@ -304,7 +304,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job33_Button_Colours_Follow_Interactable_And_Covers_Fade()
+    public void Button_Colours_Follow_Interactable_And_Covers_Fade()
     {
         string data = Game.Start();
         Board(data, 250, -270);
@@ -332,7 +332,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job34_Particle_Emission_Helpers()
+    public void Particle_Emission_Helpers()
     {
         Game.Start();
         var effect = Game.Find<ParticleSystem>("RewardEffect");
@@ -345,7 +345,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job35_Cross_Promotion_Company_Apps_And_Cafe()
+    public void Cross_Promotion_Company_Apps_And_Cafe()
     {
         CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
         Game.Start();
@@ -356,7 +356,7 @@ public class TitleAndSocialTests : PrintCapture
     }
 
     [Fact]
-    public void Job36_Naver_Statistics_Reach_The_Plugin()
+    public void Naver_Statistics_Reach_The_Plugin()
     {
         var statistics = new GLinkStatisticsAndroid();
         statistics.sendNewUser("user7", "google");
